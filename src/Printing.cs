@@ -8,8 +8,8 @@ using DrateFen.DAL;
 namespace DrateFen.BLL
 {
     /// <summary>
-    /// Holds one workstation's printer settings. Only the POS printer, the five receipt copy counts
-    /// and Status are sent to the database by Process.
+    /// Holds one workstation's printer settings. Only the POS printer, the five receipt copy counts,
+    /// Remark and Status are sent to the database by Process.
     /// </summary>
     public class Printing
     {
@@ -193,7 +193,7 @@ namespace DrateFen.BLL
             try
             {
                 // Procedure must be set first, because DBAccess.GetCommand builds the command from
-                // that name. Margins, trays, label, fax, message and Remark fields are not sent.
+                // that name. Margins, trays, label, fax and message fields are not sent.
                 SqlCommand cmd = DBAccess.GetCommand(_Printing.Procedure);
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add("@RecordID", SqlDbType.BigInt).Value = _Printing.RecordID;
@@ -203,6 +203,7 @@ namespace DrateFen.BLL
                 cmd.Parameters.Add("@ChargeAccCCRecprint", SqlDbType.VarChar).Value = _Printing.ChargeAccCCRecprint;
                 cmd.Parameters.Add("@ChargeAccPayRecPrint", SqlDbType.VarChar).Value = _Printing.ChargeAccPayRecPrint;                      
                 cmd.Parameters.Add("@ChgRecPrintNo", SqlDbType.VarChar).Value = _Printing.ChgAccReceiptPrint;                
+                cmd.Parameters.Add("@Remark", SqlDbType.VarChar).Value = _Printing.Remark;
                 cmd.Parameters.Add("@Status", SqlDbType.VarChar).Value = _Printing.Status;
                 cmd.Parameters.Add("@func", SqlDbType.VarChar).Value = _Printing.Function;
                 cmd.Parameters.Add("@ErrorCode", SqlDbType.BigInt).Value = 0;
