@@ -12,5 +12,28 @@ BEGIN
         OPEN rs FOR SELECT * FROM Rx_Printing ORDER BY RecordID;
     WHEN 'printing.search' THEN
         OPEN rs FOR SELECT * FROM Rx_Printing WHERE POSPrinter ILIKE '%' || a1 || '%' ORDER BY RecordID;
+    WHEN 'admins.getid' THEN
+        OPEN rs FOR SELECT * FROM Rx_User WHERE RecordID = a1::bigint;
+    WHEN 'admins.username' THEN
+        OPEN rs FOR SELECT RecordID, Username FROM Rx_User ORDER BY Username;
+    WHEN 'admins.list' THEN
+        OPEN rs FOR SELECT * FROM Rx_User ORDER BY RecordID;
+    WHEN 'admins.listcombo' THEN
+        OPEN rs FOR SELECT RecordID, concat_ws(' ', FirstName, LastName) AS Name FROM Rx_User
+                     WHERE lower(Status) IS DISTINCT FROM 'inactive' ORDER BY 2;
+    WHEN 'admins.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_User WHERE concat_ws(' ', Username, FirstName, LastName) ILIKE '%' || a1 || '%' ORDER BY Username;
+    WHEN 'pharmacy.getid' THEN
+        OPEN rs FOR SELECT * FROM Rx_Pharmacy WHERE RecordID = a1::bigint;
+    WHEN 'pharmacy.list' THEN
+        OPEN rs FOR SELECT * FROM Rx_Pharmacy ORDER BY Name;
+    WHEN 'pharmacy.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_Pharmacy WHERE Name ILIKE '%' || a1 || '%' ORDER BY Name;
+    WHEN 'vendor.list' THEN
+        OPEN rs FOR SELECT * FROM Rx_Vendor ORDER BY VendorName;
+    WHEN 'vendor.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_Vendor WHERE VendorName ILIKE '%' || a1 || '%' ORDER BY VendorName;
+    WHEN 'vendor.getid' THEN
+        OPEN rs FOR SELECT * FROM Rx_Vendor WHERE VendorID = a1;
     END CASE;
 END $$;
