@@ -35,5 +35,14 @@ BEGIN
         OPEN rs FOR SELECT * FROM Rx_Vendor WHERE VendorName ILIKE '%' || a1 || '%' ORDER BY VendorName;
     WHEN 'vendor.getid' THEN
         OPEN rs FOR SELECT * FROM Rx_Vendor WHERE VendorID = a1;
+    WHEN 'inventory.getid' THEN
+        OPEN rs FOR SELECT * FROM POS_InventoryUpdate WHERE RecordID = a1::bigint;
+    WHEN 'inventory.list' THEN
+        OPEN rs FOR SELECT i.*, d.Drug_Name FROM POS_InventoryUpdate i LEFT JOIN Rx_Drug d ON d.RecordID = i.ItemID ORDER BY i.RecordID;
+    WHEN 'inventory.getposoneclick' THEN
+        OPEN rs FOR SELECT * FROM POS_OneClickItem WHERE RecordID = a1::bigint;
+    WHEN 'inventory.drugsearch' THEN
+        OPEN rs FOR SELECT RecordID, Drug_Name, NDC_ProductID, Current_Qty_On_Hand, Acquisition_Cost FROM Rx_Drug
+         WHERE Drug_Name ILIKE a1 || '%' ORDER BY Drug_Name;
     END CASE;
 END $$;

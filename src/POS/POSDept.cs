@@ -368,7 +368,7 @@ namespace DrateFen.BLL.POS
                 cmd.Parameters.Add("@Description", SqlDbType.VarChar).Value = _POSDept.DeptDescription;
                 cmd.Parameters.Add("@Tax", SqlDbType.Decimal).Value = _POSDept.Tax;
                 cmd.Parameters.Add("@Is_Active", SqlDbType.VarChar).Value = _POSDept.Active;
-                cmd.Parameters.Add("@Modifiedby", SqlDbType.VarChar).Value = _POSDept.Createdby;
+                cmd.Parameters.Add("@Modifiedby", SqlDbType.VarChar).Value = _POSDept.ModifiedBy;
                 cmd.Parameters.Add("@Currentdate", SqlDbType.DateTime).Value = ClsGeneral.CurrentDateTime;
                 objTran = cmd.Connection.BeginTransaction();
                 cmd.Transaction = objTran;
