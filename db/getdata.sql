@@ -44,5 +44,30 @@ BEGIN
     WHEN 'inventory.drugsearch' THEN
         OPEN rs FOR SELECT RecordID, Drug_Name, NDC_ProductID, Current_Qty_On_Hand, Acquisition_Cost FROM Rx_Drug
          WHERE Drug_Name ILIKE a1 || '%' ORDER BY Drug_Name;
+    WHEN 'drug.getid' THEN
+        OPEN rs FOR SELECT * FROM Rx_Drug WHERE RecordID = a1::bigint;
+    WHEN 'cmpdtl.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_DrugCmpDtl WHERE RefRecordID = a1::bigint;
+    WHEN 'cmpdtlcost.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_DrugCmpDtlCost WHERE RefRecordID = a1::bigint ORDER BY RecordID;
+    WHEN 'drugcompound.getid' THEN
+        OPEN rs FOR SELECT d.*, c.Dos_fr_des_code, c.Dis_unit_form, c.Route_admin, c.CompoundType
+          FROM Rx_Drug d LEFT JOIN Rx_DrugCmpDtl c ON c.RefRecordID = d.RecordID WHERE d.RecordID = a1::bigint;
+    WHEN 'getdrugbrand.search' THEN
+        OPEN rs FOR SELECT g.RecordID, g.RefRecordID, coalesce(g.GenericDrug, d.Drug_Name) AS GenericDrug,
+                           coalesce(g.NDC, d.NDC_ProductID) AS NDC, g.Status
+          FROM Rx_GenericDrug g LEFT JOIN Rx_Drug d ON d.RecordID = g.RefRecordID WHERE g.DrugID = a1::bigint ORDER BY g.RecordID;
+    WHEN 'drugprice.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_DrugPrice WHERE RefRecordID = a1::bigint ORDER BY Quantity;
+    WHEN 'drugprice.getid' THEN
+        OPEN rs FOR SELECT * FROM Rx_DrugPrice WHERE RecordID = a1::bigint;
+    WHEN 'drug.price' THEN
+        OPEN rs FOR SELECT * FROM Rx_DrugPrice WHERE (RefRecordID::text = a1 OR DrugID = a1) AND Status = '1' ORDER BY Quantity;
+    WHEN 'drugprice.pricecheck' THEN
+        -- the counter's price check: active drugs by name start or NDC, with their active tiers
+        OPEN rs FOR SELECT d.RecordID, d.Drug_Name, d.NDC_ProductID, d.RetailPrice, d.RetailCashPrice, t.Quantity, t.Price
+          FROM Rx_Drug d LEFT JOIN Rx_DrugPrice t ON t.RefRecordID = d.RecordID AND t.Status = '1'
+         WHERE d.Status = '1' AND (d.Drug_Name ILIKE a1 || '%' OR replace(d.NDC_ProductID, '-', '') = replace(a1, '-', ''))
+         ORDER BY d.Drug_Name, t.Quantity;
     END CASE;
 END $$;

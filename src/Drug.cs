@@ -1850,6 +1850,7 @@ namespace DrateFen.BLL
 				cmd.CommandType = CommandType.StoredProcedure;
                 foreach (GenericDrug gDrug in genericdrug)
                 {
+                    cmd.Parameters.Clear();
                     cmd.Parameters.Add("@RecordID", SqlDbType.BigInt).Value = _Drug.RecordId;
                     cmd.Parameters.Add("@RefRecordID", SqlDbType.BigInt).Value = _Drug.RefRecordId;
                     cmd.Parameters.Add("@GenericDrug", SqlDbType.VarChar).Value = gDrug.GenericDrugName;
@@ -2412,6 +2413,23 @@ namespace DrateFen.BLL
 
         public void DrugPriceHistory(string DrugRecordID, string NDC, string AcqCost,string AWP, string CreatedBy, string PriceChangedMode)
         {
+            try
+            {
+                SqlCommand cmd = DBAccess.GetCommand("RXP_DrugPriceHistory");
+                cmd.CommandType = CommandType.StoredProcedure;
+                cmd.Parameters.Add("@DrugRecordID", SqlDbType.BigInt).Value = DrugRecordID;
+                cmd.Parameters.Add("@NDC", SqlDbType.VarChar).Value = NDC;
+                cmd.Parameters.Add("@AcqCost", SqlDbType.VarChar).Value = AcqCost;
+                cmd.Parameters.Add("@AWP", SqlDbType.VarChar).Value = AWP;
+                cmd.Parameters.Add("@CreatedBy", SqlDbType.VarChar).Value = CreatedBy;
+                cmd.Parameters.Add("@PriceChangedMode", SqlDbType.VarChar).Value = PriceChangedMode;
+                cmd.Parameters.Add("@Currentdate", SqlDbType.DateTime).Value = ClsGeneral.CurrentDateTime;
+                DB.SetData(cmd);
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
         }
 
         public DataTable SearchAllDrug(string drugName)

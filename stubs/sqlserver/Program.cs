@@ -267,9 +267,12 @@ class Session
         while (!r.AtEnd)
         {
             string paramName = r.BVarchar();
-            bool output = (r.U8() & 1) != 0;
+            byte status = r.U8();
             var type = TdsType.Read(r);
-            parameters.Add((paramName, type, type.ReadValue(r), output));
+            object value = type.ReadValue(r);
+            // A C# null goes out flagged "default value": the procedure never sees the parameter.
+            if ((status & 2) == 0)
+                parameters.Add((paramName, type, value, (status & 1) != 0));
         }
         if (name == "sp_executesql")
         {
@@ -284,7 +287,8 @@ class Session
 
         var json = new Dictionary<string, string>();
         foreach (var p in parameters)
-            json[p.Name.TrimStart('@').ToLowerInvariant()] = TdsType.Text(p.Value);
+            if (!json.TryAdd(p.Name.TrimStart('@').ToLowerInvariant(), TdsType.Text(p.Value)))
+                throw new InvalidOperationException($"Parameter '{p.Name}' was supplied multiple times.");
         var outputs = new Dictionary<string, object>();
         var cursors = new List<string>();
         using (var cmd = new NpgsqlCommand($"SELECT * FROM {name}($1::jsonb)", db))
