@@ -15,3 +15,21 @@ CREATE TABLE Rx_Patient (
     PatientType varchar(50),
     CreditCardOnFile int DEFAULT 0
 );
+
+-- Prescribers and insurance plans, kept by other programs.
+CREATE TABLE Rx_Prescriber (
+    RecordID bigserial PRIMARY KEY,
+    FirstName varchar(100),
+    LastName varchar(100),
+    NPI varchar(20),
+    DEA varchar(20),
+    Phone varchar(50),
+    Address varchar(200)
+);
+
+CREATE TABLE Rx_InsurancePlan (
+    RecordID bigserial PRIMARY KEY,
+    PlanName varchar(200),
+    BIN varchar(20),
+    PCN varchar(20)
+);

@@ -249,6 +249,9 @@ BEGIN
     WHEN 'drugprice.updatestatus' THEN
         UPDATE Rx_DrugPrice SET Status = p->>'status', Modified_Date = (p->>'modified_date')::timestamp
          WHERE RecordID = (p->>'recordid')::bigint;
+    WHEN 'drugprice.delete' THEN
+        -- Drug.DeleteDrug: every tier of drug @RefRecordID
+        DELETE FROM Rx_DrugPrice WHERE RefRecordID = (p->>'refrecordid')::bigint;
     END CASE;
 END $$;
 

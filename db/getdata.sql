@@ -69,5 +69,31 @@ BEGIN
           FROM Rx_Drug d LEFT JOIN Rx_DrugPrice t ON t.RefRecordID = d.RecordID AND t.Status = '1'
          WHERE d.Status = '1' AND (d.Drug_Name ILIKE a1 || '%' OR replace(d.NDC_ProductID, '-', '') = replace(a1, '-', ''))
          ORDER BY d.Drug_Name, t.Quantity;
+    WHEN 'drug.search' THEN
+        -- the inventory look-up: drugs by name start with their inventory entries of a type
+        OPEN rs FOR SELECT d.RecordID, d.Drug_Name, d.NDC_ProductID, d.Current_Qty_On_Hand, i.RecordID AS InventoryID, i.Type,
+                           i.PurchaseDate, i.QtyCredited, i.AcqCost, i.VendorID
+          FROM Rx_Drug d JOIN POS_InventoryUpdate i ON i.ItemID = d.RecordID AND i.Status = 'Active'
+         WHERE d.Drug_Name ILIKE a1 || '%' AND i.Type = p->>'argument2' ORDER BY d.Drug_Name, i.PurchaseDate;
+    WHEN 'drugforinventory.search' THEN
+        OPEN rs FOR SELECT RecordID, Drug_Name, NDC_ProductID, Current_Qty_On_Hand, Acquisition_Cost FROM Rx_Drug d
+         WHERE drug_listed(d, '') AND drug_kind(d) <> 'compound' AND (Drug_Name ILIKE a1 || '%' OR ndc_starts(NDC_ProductID, a1))
+         ORDER BY Drug_Name;
+    WHEN 'drug.listall' THEN
+        OPEN rs FOR SELECT * FROM Rx_Drug ORDER BY Drug_Name;
+    WHEN 'drugname.list' THEN
+        OPEN rs FOR SELECT RecordID, Drug_Name, NDC_ProductID FROM Rx_Drug WHERE Status = '1' ORDER BY Drug_Name;
+    WHEN 'drug.getname' THEN
+        OPEN rs FOR SELECT RecordID, Drug_Name FROM Rx_Drug WHERE RecordID::text = a1;
+    WHEN 'edumsg.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_DrugEduMsg WHERE RefRecordID = a1::bigint ORDER BY RecordID;
+    WHEN 'vendoritem.list' THEN
+        OPEN rs FOR SELECT v.*, d.Drug_Name FROM Rx_DrugVendorItem v LEFT JOIN Rx_Drug d ON d.RecordID = v.RefRecordID ORDER BY v.RecordID;
+    WHEN 'vendoritem.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_DrugVendorItem WHERE RefRecordID = a1::bigint ORDER BY RecordID;
+    WHEN 'drugwarningcode1.search', 'drugwarningcode2.search', 'drugwarningcode3.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_WarningCode WHERE Code ILIKE a1 || '%' OR Description ILIKE a1 || '%' ORDER BY Code;
+    WHEN 'drugsigncode1.search', 'drugsigncode2.search', 'drugsigncode3.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_SigCode WHERE Code ILIKE a1 || '%' OR Description ILIKE a1 || '%' ORDER BY Code;
     END CASE;
 END $$;

@@ -98,29 +98,6 @@ SELECT i.*, d.Drug_Name, d.NDC_ProductID, d.Current_Qty_On_Hand
   FROM POS_InventoryUpdate i JOIN Rx_Drug d ON d.RecordID = i.ItemID
  WHERE upper(d.Drug_Type) = 'OTC' AND i.Status = 'Active';
 
--- Inventory.*: the OTC reports (an empty or '0' record id means every OTC drug).
-CREATE FUNCTION RXP_GetdataDrug(p jsonb, OUT rs refcursor) LANGUAGE plpgsql AS $$
-DECLARE
-    a1 text := nullif(nullif(p->>'argument1', ''), '0');
-BEGIN
-    CASE lower(p->>'func')
-    WHEN 'inventory.getidforotcdrug' THEN
-        OPEN rs FOR SELECT * FROM POS_OTCPurchase
-         WHERE (a1 IS NULL OR ItemID = a1::bigint) AND QtyCredited > 0
-           AND PurchaseDate::date BETWEEN (p->>'argument2')::date AND (p->>'argument3')::date
-           AND (coalesce(p->>'argument4', '') = '' OR VendorID = p->>'argument4')
-         ORDER BY PurchaseDate, RecordID;
-    WHEN 'inventory.getidforotcdrugtotal' THEN
-        OPEN rs FOR SELECT ItemID, Drug_Name, NDC_ProductID, sum(QtyCredited) AS QtyPurchased, sum(QtyCredited * AcqCost) AS TotalCost
-          FROM POS_OTCPurchase
-         WHERE (a1 IS NULL OR ItemID = a1::bigint) AND QtyCredited > 0
-           AND PurchaseDate::date BETWEEN (p->>'argument2')::date AND (p->>'argument3')::date
-         GROUP BY ItemID, Drug_Name, NDC_ProductID ORDER BY Drug_Name;
-    WHEN 'inventory.getallotcdrug' THEN
-        OPEN rs FOR SELECT * FROM POS_OTCPurchase WHERE a1 IS NULL OR ItemID = a1::bigint ORDER BY PurchaseDate, RecordID;
-    END CASE;
-END $$;
-
 -- Process.Narcotic: stock movements of narcotic drugs between two days (argument3: one drug).
 CREATE FUNCTION RXP_NarcoticInvMgmt(p jsonb, OUT rs refcursor) LANGUAGE plpgsql AS $$
 DECLARE

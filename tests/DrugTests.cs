@@ -13,12 +13,16 @@ namespace DrateFen.Tests
         static readonly string[] none = new string[0];
 
         // Saves a plain drug through the drug screen's call, with its generic links.
-        internal static long SaveDrug(string name, string ndc, string type = "", string controlClass = "", GenericDrug[] links = null)
+        internal static long SaveDrug(string name, string ndc, string type = "", string controlClass = "", GenericDrug[] links = null,
+                                      string qoh = null, string minQoh = null, string compound = null)
         {
-            var drug = new Drug { DrugDescruption = name, NDCProductID = ndc, DrugType = type, ControlClass = controlClass, DrugAWP = "10.00", PricePerItem = "1.25" };
+            var drug = new Drug { DrugDescruption = name, NDCProductID = ndc, DrugType = type, ControlClass = controlClass, DrugAWP = "10.00", PricePerItem = "1.25",
+                                  AcquisitionCost = "2.00", MinimumQtyOnHand = minQoh, MaxQtyOnHand = minQoh == null ? null : "100", CompoundDrug = compound, Manufacturer = "Acme" };
             string id;
             Assert.True(drug.AddDrugDetail(drug, new Drug(), none, none, none, none, none, none, none, none, none, none,
                                            new Drug { genericdrug = links ?? new GenericDrug[0] }, out id));
+            if (qoh != null)
+                drugs.UpdateDrugCurrentQOH(new Drug { RecordId = long.Parse(id), DrugDescruption = name, CurrentQtyOnHand = qoh });
             return long.Parse(id);
         }
 
