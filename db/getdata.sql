@@ -95,5 +95,7 @@ BEGIN
         OPEN rs FOR SELECT * FROM Rx_WarningCode WHERE Code ILIKE a1 || '%' OR Description ILIKE a1 || '%' ORDER BY Code;
     WHEN 'drugsigncode1.search', 'drugsigncode2.search', 'drugsigncode3.search' THEN
         OPEN rs FOR SELECT * FROM Rx_SigCode WHERE Code ILIKE a1 || '%' OR Description ILIKE a1 || '%' ORDER BY Code;
+    WHEN 'patient.getid' THEN
+        OPEN rs FOR SELECT * FROM Rx_Patient WHERE RecordID = a1::bigint;
     END CASE;
 END $$;

@@ -874,14 +874,16 @@ namespace DrateFen.BLL
                 command.Parameters["@ErrorCode"].Direction = ParameterDirection.Output;
 
                 // As in the recid overload, these come from this instance's fields and not from
-                // _Rxprocessing. Set IsPRN, IsTreatment, Timings, FormType, DiscontinueDate and
-                // DAW on the object the method is called on.
+                // _Rxprocessing. Set IsPRN, IsTreatment, Timings, FormType, DiscontinueDate, DAW,
+                // Signature and EKey on the object the method is called on.
                 command.Parameters.Add("@IsPRN", SqlDbType.VarChar).Value = _IsPRN;
                 command.Parameters.Add("@IsTreatment", SqlDbType.VarChar).Value = _IsTreatment;
                 command.Parameters.Add("@Timings", SqlDbType.VarChar).Value = _Timings;
                 command.Parameters.Add("@formType", SqlDbType.VarChar).Value = _formType;
                 command.Parameters.Add("@DiscontinueDate", SqlDbType.DateTime).Value = _discontinueDate;
                 command.Parameters.Add("@DAW", SqlDbType.Int).Value = _DAW;
+                command.Parameters.Add("@Signature", SqlDbType.VarChar).Value = _Signature;
+                command.Parameters.Add("@EKey", SqlDbType.VarChar).Value = _EKey;
                 command.Parameters.Add("@Triplicate", SqlDbType.VarChar).Value = _Rxprocessing.ControlTriplicate;
 
 
@@ -2172,8 +2174,8 @@ namespace DrateFen.BLL
             try
             {
                 objRxprocessing.Procedure = "RXP_Process";
-                // Goes through the Process overload without recid, which sends the full column set
-                // from objRxprocessing and the flag fields from this instance.
+                // Goes through the Process overload without recid, which sends the columns from
+                // objRxprocessing and the flag fields, Signature and EKey from this instance.
                 objRxprocessing.Function = "Process.UpdateSign";
 
                 return Process(objRxprocessing);

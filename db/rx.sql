@@ -1,0 +1,156 @@
+-- Prescriptions (jobs X1 to X11). A refill is a row of its own: a copy of the Rx with RefillRxId
+-- pointing at the original and its own fill and due dates. RXP_Process answers a row whose first
+-- column is the record id, with @ErrorCode 12345 on success and 12381 when the Rx no. is taken.
+
+-- Diagnosis codes of an Rx, written by the Rx screen.
+CREATE TABLE RX_RxDigCode (
+    RxID bigint,
+    DiagnosisCode varchar(20)
+);
+
+-- Insurance claims of an Rx fill, written by the claim (billing) program.
+CREATE TABLE Rx_Claim (
+    RecordID bigserial PRIMARY KEY,
+    RxRecordID bigint,
+    InsurancePlanId bigint,
+    ClaimStatus varchar(20),               -- Transmitted, Paid or Rejected
+    AmountBilled numeric(12, 2),
+    AmountPaid numeric(12, 2),
+    Copay numeric(12, 2),
+    TransmitDate timestamp,
+    PaidDate timestamp
+);
+
+CREATE VIEW Rx_PrescriptionList AS
+SELECT rx.*, coalesce(rx.RefillRxId, rx.RecordID) AS OriginalID, concat_ws(' ', pt.FirstName, pt.LastName) AS PatientName,
+       d.Drug_Name, d.NDC_ProductID, d.Control_Class, concat_ws(' ', pr.FirstName, pr.LastName) AS PrescriberName
+  FROM tbl_Prescription rx
+  LEFT JOIN Rx_Patient pt ON pt.RecordID = rx.PatientID
+  LEFT JOIN Rx_Drug d ON d.RecordID = rx.DrugId
+  LEFT JOIN Rx_Prescriber pr ON pr.RecordID = rx.PrescriberId;
+
+-- The refills allowed, used and left of the Rx a record belongs to.
+CREATE VIEW Rx_RefillCount AS
+SELECT o.RecordID, o.RxID, coalesce(o.Refills, 0) AS RefillsAllowed, count(r.RecordID) AS RefillsUsed,
+       greatest(coalesce(o.Refills, 0) - count(r.RecordID), 0) AS RefillsLeft, greatest(max(r.Fill_Date), max(o.Fill_Date)) AS LastFillDate
+  FROM tbl_Prescription o LEFT JOIN tbl_Prescription r ON r.RefillRxId = o.RecordID AND coalesce(r.TransferredStatus, '') = ''
+ WHERE o.RefillRxId IS NULL
+ GROUP BY o.RecordID;
+
+CREATE FUNCTION RXP_Process(p jsonb, OUT errorcode bigint, OUT rs refcursor) LANGUAGE plpgsql AS $$
+DECLARE
+    id bigint := (p->>'recordid')::bigint;
+    rx tbl_Prescription;
+BEGIN
+    errorcode := 12345;
+    CASE lower(p->>'func')
+    WHEN 'process.add' THEN
+        SELECT RecordID INTO id FROM tbl_Prescription WHERE RxID = (p->>'rxid')::bigint AND RefillRxId IS NULL;
+        IF FOUND THEN
+            errorcode := 12381;
+        ELSE
+            id := insert_row('tbl_Prescription', p);
+        END IF;
+    WHEN 'process.update' THEN
+        PERFORM update_row('tbl_Prescription', p, 'recordid', ARRAY['createddate', 'createdby']);
+    WHEN 'process.delete' THEN
+        DELETE FROM tbl_Prescription WHERE RecordID = id OR RefillRxId = id;
+    WHEN 'process.getrxno' THEN
+        -- the next Rx no.; NULL when there is no Rx yet
+        OPEN rs FOR SELECT max(RxID) + 1 AS NextRxNo FROM tbl_Prescription;
+        RETURN;
+    WHEN 'process.updateformtype' THEN
+        UPDATE tbl_Prescription SET formType = p->>'formtype'
+         WHERE RecordID = ANY (string_to_array(replace(p->>'records', ' ', ''), ',')::bigint[]);
+    WHEN 'process.updatesign' THEN
+        UPDATE tbl_Prescription SET Signature = p->>'signature', EKey = p->>'ekey', ModifiedDate = (p->>'modifieddate')::timestamp
+         WHERE RecordID = id;
+    WHEN 'processrefill.add' THEN
+        SELECT * INTO rx FROM tbl_Prescription WHERE RxID = (p->>'rxid')::bigint AND RefillRxId IS NULL;
+        IF NOT FOUND THEN
+            RAISE EXCEPTION 'Rx % does not exist', p->>'rxid';
+        END IF;
+        rx.RefillRxId := rx.RecordID;
+        rx.RecordID := nextval(pg_get_serial_sequence('tbl_prescription', 'recordid'));
+        rx.InsurancePlanId := coalesce(nullif(p->>'insuranceplanid', '')::bigint, rx.InsurancePlanId);
+        rx.RxStatus := coalesce(p->>'rxstatus', rx.RxStatus);
+        rx.Status := coalesce(p->>'status', rx.Status);
+        rx.Fill_Date := (p->>'fill_date')::timestamp;
+        rx.Due_Date := (p->>'due_date')::timestamp;
+        rx.TransferredID := p->>'transferredid';
+        rx.TransferredStatus := p->>'transferredstatus';
+        rx.Dispense_Status := 'Pending';
+        rx.Signature := NULL;
+        rx.EKey := NULL;
+        rx.CreatedDate := (p->>'createddate')::timestamp;
+        rx.ModifiedDate := rx.CreatedDate;
+        INSERT INTO tbl_Prescription SELECT rx.*;
+        id := rx.RecordID;
+    END CASE;
+    OPEN rs FOR SELECT id AS RecordID;
+END $$;
+
+CREATE FUNCTION RXP_Getdata_RX(p jsonb, OUT rs refcursor) LANGUAGE plpgsql AS $$
+DECLARE
+    a1 text := p->>'argument1';
+BEGIN
+    CASE lower(p->>'func')
+    WHEN 'process.getpatient' THEN
+        OPEN rs FOR SELECT * FROM Rx_Patient WHERE RecordID::text = a1;
+    WHEN 'process.getpatientname' THEN
+        OPEN rs FOR SELECT DISTINCT PatientID, PatientName FROM Rx_PrescriptionList WHERE RxID::text = a1;
+    WHEN 'process.getdrug' THEN
+        OPEN rs FOR SELECT * FROM Rx_Drug WHERE RecordID = a1::bigint;
+    WHEN 'process.getdrugcontrolclass' THEN
+        OPEN rs FOR SELECT RecordID, Control_Class FROM Rx_Drug WHERE RecordID::text = a1;
+    WHEN 'process.getsigdesc' THEN
+        -- each word of the sig that is a sig code is spelled out
+        OPEN rs FOR SELECT a1 AS Sig, string_agg(coalesce(c.Description, w.word), ' ' ORDER BY w.n) AS SigDesc
+          FROM regexp_split_to_table(trim(a1), '\s+') WITH ORDINALITY AS w(word, n)
+          LEFT JOIN Rx_SigCode c ON upper(c.Code) = upper(w.word);
+    WHEN 'process.getpaiddetails' THEN
+        OPEN rs FOR SELECT * FROM Rx_Claim
+         WHERE RxRecordID = a1::bigint AND (coalesce(p->>'argument2', '') IN ('', '0') OR InsurancePlanId::text = p->>'argument2')
+         ORDER BY RecordID;
+    WHEN 'process.getdueamt' THEN
+        OPEN rs FOR SELECT rx.RxID, sum(rx.total) AS Total, coalesce(sum(c.Paid), 0) AS Paid,
+                           sum(rx.total) - coalesce(sum(c.Paid), 0) AS DueAmt
+          FROM tbl_Prescription rx
+          LEFT JOIN (SELECT RxRecordID, sum(AmountPaid) AS Paid FROM Rx_Claim GROUP BY RxRecordID) c ON c.RxRecordID = rx.RecordID
+         WHERE rx.RxID::text = a1 GROUP BY rx.RxID;
+    WHEN 'process.countonpatientid' THEN
+        OPEN rs FOR SELECT count(*) AS TotalRx FROM tbl_Prescription WHERE PatientID::text = a1 AND RefillRxId IS NULL;
+    WHEN 'process.listofallrx' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE RefillRxId IS NULL ORDER BY RxID;
+    WHEN 'process.searchrx' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE RefillRxId IS NULL AND RxID::text LIKE a1 || '%' ORDER BY RxID;
+    WHEN 'process.listblank' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE false;
+    WHEN 'process.getrx' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE RecordID = a1::bigint;
+    WHEN 'process.getallrxofid' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE OriginalID = (SELECT coalesce(RefillRxId, RecordID) FROM tbl_Prescription
+                                                                          WHERE RecordID = a1::bigint) ORDER BY RecordID;
+    WHEN 'process.getrxofpatient' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE PatientID::text = a1 AND RefillRxId IS NULL ORDER BY RxID;
+    WHEN 'process.getdata', 'process.getallrxofpatient' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE PatientID::text = a1 ORDER BY RxID, RecordID;
+    WHEN 'refill.getrefillno' THEN
+        -- the number the next refill of Rx no. a1 gets
+        OPEN rs FOR SELECT RxID, RefillsUsed + 1 AS RefillNo, RefillsAllowed, RefillsLeft FROM Rx_RefillCount WHERE RxID::text = a1;
+    WHEN 'process.getrefillrx' THEN
+        OPEN rs FOR SELECT l.*, c.RefillsAllowed, c.RefillsUsed, c.RefillsLeft
+          FROM Rx_PrescriptionList l JOIN Rx_RefillCount c ON c.RecordID = l.OriginalID WHERE l.RecordID = a1::bigint;
+    WHEN 'process.rxrefillcheck' THEN
+        OPEN rs FOR SELECT * FROM Rx_RefillCount
+         WHERE RecordID = (SELECT coalesce(RefillRxId, RecordID) FROM tbl_Prescription WHERE RecordID = a1::bigint);
+    WHEN 'process.getlastfilldate' THEN
+        OPEN rs FOR SELECT RxID, LastFillDate FROM Rx_RefillCount WHERE RxID::text = a1;
+    WHEN 'process.autorefillqueue' THEN
+        -- the latest fill of every active Rx with refills left that is due by the day given
+        OPEN rs FOR SELECT l.* FROM Rx_PrescriptionList l JOIN Rx_RefillCount c ON c.RecordID = l.OriginalID
+         WHERE c.RefillsLeft > 0 AND coalesce(l.TransferredStatus, '') = '' AND l.Due_Date::date <= a1::date
+           AND l.RecordID = (SELECT max(RecordID) FROM tbl_Prescription WHERE coalesce(RefillRxId, RecordID) = l.OriginalID)
+         ORDER BY l.Due_Date;
+    END CASE;
+END $$;
