@@ -95,6 +95,29 @@ BEGIN
         OPEN rs FOR SELECT * FROM Rx_WarningCode WHERE Code ILIKE a1 || '%' OR Description ILIKE a1 || '%' ORDER BY Code;
     WHEN 'drugsigncode1.search', 'drugsigncode2.search', 'drugsigncode3.search' THEN
         OPEN rs FOR SELECT * FROM Rx_SigCode WHERE Code ILIKE a1 || '%' OR Description ILIKE a1 || '%' ORDER BY Code;
+    WHEN 'dispenseprocess.getrx' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE RecordID = a1::bigint;
+    WHEN 'byfilldate.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE Active AND Fill_Date::date BETWEEN a1::date AND (p->>'argument2')::date
+           AND (coalesce(p->>'argument3', '') = '' OR Dispense_Status = p->>'argument3') ORDER BY Fill_Date, RecordID;
+    WHEN 'bydispensestatus.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_PrescriptionList WHERE Active AND Dispense_Status = a1 ORDER BY Fill_Date, RecordID;
+    WHEN 'getrxofpatientindisp.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_DispenseQueue WHERE PatientID::text = a1 ORDER BY Fill_Date, RecordID;
+    WHEN 'getrxofdrugindisp.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_DispenseQueue WHERE DrugId::text = a1 ORDER BY Fill_Date, RecordID;
+    WHEN 'getrxpatientinf0indisp.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_DispenseQueue
+         WHERE PatientName ILIKE a1 || '%' AND (coalesce(p->>'argument2', '') = '' OR Dispense_Status = p->>'argument2')
+         ORDER BY PatientName, Fill_Date;
+    WHEN 'getrxofdrugindisp.list' THEN
+        OPEN rs FOR SELECT * FROM Rx_DispenseQueue ORDER BY PatientName, Fill_Date;
+    WHEN 'getrxindisp.search' THEN
+        OPEN rs FOR SELECT * FROM Rx_DispenseQueue WHERE RxID = a1::bigint ORDER BY RecordID;
+    WHEN 'process.transmittedrx' THEN
+        -- claims of a status (or every claim) transmitted between two days
+        OPEN rs FOR SELECT * FROM Rx_ClaimList WHERE (coalesce(a1, '') = '' OR ClaimStatus = a1)
+           AND TransmitDate::date BETWEEN (p->>'argument2')::date AND (p->>'argument3')::date ORDER BY TransmitDate, RecordID;
     WHEN 'patient.getid' THEN
         OPEN rs FOR SELECT * FROM Rx_Patient WHERE RecordID = a1::bigint;
     END CASE;
