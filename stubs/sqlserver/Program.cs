@@ -244,6 +244,8 @@ class Session
         for (int i = 0; i < types.Length; i++)
         {
             Type clr = reader.GetFieldType(i);
+            if (clr == typeof(DateOnly))
+                clr = typeof(DateTime);
             types[i] = TdsType.Answer(clr == typeof(DateTime) || Plain(clr) ? clr : typeof(string), rows.Select(row => row[i]));
             if (types[i].Code == 0xE7)
                 foreach (var row in rows)
@@ -255,7 +257,12 @@ class Session
     static bool Plain(Type t) => t == typeof(short) || t == typeof(int) || t == typeof(long) || t == typeof(bool) || t == typeof(float)
         || t == typeof(double) || t == typeof(decimal) || t == typeof(byte[]) || t == typeof(string);
 
-    static object Plain(object value) => value is DateTime dt && dt.Kind == DateTimeKind.Utc ? dt.ToLocalTime() : value;
+    static object Plain(object value) => value switch
+    {
+        DateTime dt when dt.Kind == DateTimeKind.Utc => dt.ToLocalTime(),
+        DateOnly day => day.ToDateTime(TimeOnly.MinValue),
+        _ => value
+    };
 
     /// <summary>A procedure call; sp_executesql runs its statement as a batch.</summary>
     string Rpc(TdsWriter w, TdsReader r)
