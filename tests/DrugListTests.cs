@@ -104,12 +104,12 @@ namespace DrateFen.Tests
         {
             // Warning and sig codes are reference data kept by other programs.
             Db.Query("insert into Rx_WarningCode values ('W12', 'May cause drowsiness'), ('W30', 'Take with food')");
-            Db.Query("insert into Rx_SigCode values ('1T', 'Take one tablet'), ('BID', 'Twice a day')");
+            Db.Query("insert into Rx_SigCode values ('2T', 'Take two tablets'), ('TID', 'Three times a day')");
             Assert.Equal("W12", drugs.SearchDrugWarningCode1("may").Rows.Cast<DataRow>().Single()["Code"]);
             Assert.Equal("W30", drugs.SearchDrugWarningCode2("w3").Rows.Cast<DataRow>().Single()["Code"]);
             Assert.Single(drugs.SearchDrugWarningCode3("W").Rows.Cast<DataRow>().Where(r => (string)r["Code"] == "W12"));
-            Assert.Equal("Twice a day", drugs.SearchDrugSignCode1("bid").Rows.Cast<DataRow>().Single()["Description"]);
-            Assert.Equal("1T", drugs.SearchDrugSignCode2("take").Rows.Cast<DataRow>().Single()["Code"]);
+            Assert.Equal("Three times a day", drugs.SearchDrugSignCode1("tid").Rows.Cast<DataRow>().Single()["Description"]);
+            Assert.Equal("2T", drugs.SearchDrugSignCode2("take two").Rows.Cast<DataRow>().Single()["Code"]);
             Assert.Empty(drugs.SearchDrugsignCode3("zz").Rows);
         }
 

@@ -105,7 +105,7 @@ namespace DrateFen.Tests
             long patient = Patient("Dee", "Park"), drug = Drug("Oxycodone rx", "2"), doc = Prescriber("Cuddy");
             long id = Enter(patient, drug, doc, plan: "4");
             Enter(patient, drug, doc);
-            Db.Query("insert into Rx_SigCode values ('1T', 'Take one tablet'), ('BID', 'Twice a day') on conflict do nothing");
+            Db.Query("insert into Rx_SigCode values ('1T', 'Take one tablet'), ('BID', 'Twice a day')");
             Db.Query("insert into Rx_Claim (RxRecordID, InsurancePlanId, ClaimStatus, AmountPaid) values (@p0, 4, 'Paid', 30), (@p0, 5, 'Paid', 5)", id);
             var rx = new Rxprocessing();
             string rxNo = RxNo(id).ToString();
