@@ -115,6 +115,7 @@ END $$;
 CREATE FUNCTION RXP_Getdata_RX(p jsonb, OUT rs refcursor, OUT rs2 refcursor) LANGUAGE plpgsql AS $$
 DECLARE
     a1 text := p->>'argument1';
+    original bigint;
 BEGIN
     CASE lower(p->>'func')
     WHEN 'process.getpatient' THEN
@@ -184,14 +185,12 @@ BEGIN
           FROM Rx_PrescriptionList l JOIN Rx_RefillCount c ON c.RecordID = l.RecordID WHERE l.PatientID::text = a1 ORDER BY l.RxID;
     WHEN 'process.displayprofilesearchrx', 'process.displayprofilebyrxid' THEN
         -- by Rx no. (SearchRx) or by the record id of one of its fills (ByRxID)
+        SELECT coalesce(RefillRxId, RecordID) INTO original FROM tbl_Prescription
+         WHERE CASE WHEN lower(p->>'func') = 'process.displayprofilesearchrx' THEN RxID::text = a1 AND RefillRxId IS NULL
+                    ELSE RecordID::text = a1 END;
         OPEN rs FOR SELECT l.*, c.RefillsAllowed, c.RefillsUsed, c.RefillsLeft, c.LastFillDate
-          FROM Rx_PrescriptionList l JOIN Rx_RefillCount c ON c.RecordID = l.RecordID
-         WHERE CASE WHEN lower(p->>'func') = 'process.displayprofilesearchrx' THEN l.RxID::text = a1
-                    ELSE l.RecordID = (SELECT coalesce(RefillRxId, RecordID) FROM tbl_Prescription WHERE RecordID::text = a1) END;
-        OPEN rs2 FOR SELECT f.* FROM Rx_PrescriptionList f JOIN Rx_PrescriptionList l ON f.OriginalID = l.RecordID
-         WHERE CASE WHEN lower(p->>'func') = 'process.displayprofilesearchrx' THEN l.RxID::text = a1
-                    ELSE l.RecordID = (SELECT coalesce(RefillRxId, RecordID) FROM tbl_Prescription WHERE RecordID::text = a1) END
-         ORDER BY f.RecordID;
+          FROM Rx_PrescriptionList l JOIN Rx_RefillCount c ON c.RecordID = l.RecordID WHERE l.RecordID = original;
+        OPEN rs2 FOR SELECT * FROM Rx_PrescriptionList WHERE OriginalID = original ORDER BY RecordID;
     WHEN 'process.displayprintprofilerx' THEN
         -- patient, plan (or ''), Rx no. (or ''), fill days from and to
         OPEN rs FOR SELECT * FROM Rx_Patient WHERE RecordID::text = a1;
