@@ -246,7 +246,7 @@ class Session
             Type clr = reader.GetFieldType(i);
             if (clr == typeof(DateOnly))
                 clr = typeof(DateTime);
-            types[i] = TdsType.Answer(clr == typeof(DateTime) || Plain(clr) ? clr : typeof(string), rows.Select(row => row[i]));
+            types[i] = TdsType.Answer(clr == typeof(DateTime) || IsPlainType(clr) ? clr : typeof(string), rows.Select(row => row[i]));
             if (types[i].Code == 0xE7)
                 foreach (var row in rows)
                     row[i] = TdsType.Text(row[i]);
@@ -254,7 +254,7 @@ class Session
         w.ResultSet(names, types, rows);
     }
 
-    static bool Plain(Type t) => t == typeof(short) || t == typeof(int) || t == typeof(long) || t == typeof(bool) || t == typeof(float)
+    static bool IsPlainType(Type t) => t == typeof(short) || t == typeof(int) || t == typeof(long) || t == typeof(bool) || t == typeof(float)
         || t == typeof(double) || t == typeof(decimal) || t == typeof(byte[]) || t == typeof(string);
 
     static object Plain(object value) => value switch
