@@ -107,7 +107,8 @@ CREATE TABLE Rx_Drug (
 );
 
 -- RXP_Drug: @ErrorCode 12345 on success. Drug.Add answers the new RecordID, or no row (12381)
--- when an active drug has the NDC already, which rolls the caller's save back.
+-- when an active drug has the NDC already (an empty NDC is never taken), which rolls the caller's
+-- save back. Drug.Update answers the drug's RecordID.
 CREATE FUNCTION RXP_Drug(p jsonb, OUT errorcode bigint, OUT rs refcursor) LANGUAGE plpgsql AS $$
 DECLARE
     id bigint := (p->>'recordid')::bigint;
@@ -115,7 +116,7 @@ BEGIN
     errorcode := 12345;
     CASE lower(p->>'func')
     WHEN 'drug.add' THEN
-        IF EXISTS (SELECT 1 FROM Rx_Drug WHERE NDC_ProductID = p->>'ndc_productid' AND Status = '1') THEN
+        IF p->>'ndc_productid' <> '' AND EXISTS (SELECT 1 FROM Rx_Drug WHERE NDC_ProductID = p->>'ndc_productid' AND Status = '1') THEN
             errorcode := 12381;
             RETURN;
         END IF;
@@ -123,6 +124,7 @@ BEGIN
         OPEN rs FOR SELECT id AS RecordID;
     WHEN 'drug.update' THEN
         PERFORM update_row('Rx_Drug', p, 'recordid', ARRAY['created_date', 'createdby']);
+        OPEN rs FOR SELECT id AS RecordID;
     WHEN 'drug.updatestatus' THEN
         UPDATE Rx_Drug SET Status = p->>'status', Modified_Date = (p->>'modified_date')::timestamp WHERE RecordID = id;
     WHEN 'currentquantity.update' THEN

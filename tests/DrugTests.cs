@@ -79,6 +79,10 @@ namespace DrateFen.Tests
             Assert.Equal(new[] { "6050500010", "6050500020" }.Select(s => s + "1"), Column(cost, "ProductID"));
             Assert.Equal(new[] { "60", "120" }, Column(cost, "Quantity"));
             Assert.Equal("Oral", drugs.GetCompoundID(rec).Rows[0]["CompoundType"]);
+            // compounds without an NDC don't take each other's
+            foreach (string name in new[] { "Mix A", "Mix B" })
+                Assert.True(drugs.AddDrugCompoundDetail(new Drug { DrugDescruption = name, NDCProductID = "", CompoundDrug = "Y" }, new Drug(),
+                                                        none, none, none, none, none, none, none, none, none, none, out id));
 
             var costRow = new Drug { Procedure = "RXP_Drugcmddtl", RecordId = (long)cost.Rows[1]["RecordID"], RefRecordId = rec, ProductName = "Maalox plus",
                                      NDCProductID = "60505-0002-01", DPquantity = "100", Status = "1" };
@@ -102,6 +106,9 @@ namespace DrateFen.Tests
             long rec = long.Parse(drug.Process(drug, out id));
             Assert.Equal(id, rec.ToString());
             Assert.Equal(12m, drugs.GetID(rec).Rows[0]["Current_Qty_On_Hand"]);
+            drug.Function = "Drug.Update";
+            drug.RecordId = rec;
+            Assert.Equal(id, drug.Process(drug, out id));
 
             var change = new Drug { RecordId = rec, DrugDescruption = "Loratadine 10", CurrentQtyOnHand = "40", DrugAWP = "21.50", AcquisitionCost = "9.75", PricePerItem = "0.80" };
             Assert.Equal("12345", drugs.UpdateDrugCurrentQOH(change));
