@@ -44,6 +44,7 @@ CREATE FUNCTION RXP_Process(p jsonb, OUT errorcode bigint, OUT rs refcursor) LAN
 DECLARE
     id bigint := (p->>'recordid')::bigint;
     rx tbl_Prescription;
+    taken bigint;
 BEGIN
     errorcode := 12345;
     CASE lower(p->>'func')
@@ -55,7 +56,15 @@ BEGIN
             id := insert_row('tbl_Prescription', p);
         END IF;
     WHEN 'process.update' THEN
-        PERFORM update_row('tbl_Prescription', p, 'recordid', ARRAY['createddate', 'createdby']);
+        -- the Rx no. of another Rx is taken (the fills of this Rx share its no.)
+        SELECT RecordID INTO taken FROM tbl_Prescription WHERE RxID = (p->>'rxid')::bigint AND RefillRxId IS NULL
+           AND RecordID <> (SELECT coalesce(RefillRxId, RecordID) FROM tbl_Prescription WHERE RecordID = id);
+        IF FOUND THEN
+            errorcode := 12381;
+            id := taken;
+        ELSE
+            PERFORM update_row('tbl_Prescription', p, 'recordid', ARRAY['createddate', 'createdby']);
+        END IF;
     WHEN 'process.delete' THEN
         DELETE FROM tbl_Prescription WHERE RecordID = id OR RefillRxId = id;
     WHEN 'process.getrxno' THEN
@@ -70,11 +79,13 @@ BEGIN
          WHERE RecordID = id;
     WHEN 'process.transfer', 'processrefill.transfer', 'processrefill.add' THEN
         IF lower(p->>'func') <> 'processrefill.add' AND coalesce(id, 0) <> 0 THEN
-            -- the Rx or refill @RecordID goes to (or came from) another pharmacy
+            -- the fill @RecordID (Process.Transfer: its whole Rx, every fill) goes to (or came from)
+            -- another pharmacy
             UPDATE tbl_Prescription SET TransferredID = coalesce(p->>'transferredid', TransferredID),
                    TransferredStatus = coalesce(p->>'transferredstatus', TransferredStatus), RxStatus = coalesce(p->>'rxstatus', RxStatus),
                    ModifiedDate = coalesce((p->>'modifieddate')::timestamp, ModifiedDate)
-             WHERE RecordID = id;
+             WHERE RecordID = id OR (lower(p->>'func') = 'process.transfer'
+                   AND coalesce(RefillRxId, RecordID) = (SELECT coalesce(RefillRxId, RecordID) FROM tbl_Prescription WHERE RecordID = id));
             OPEN rs FOR SELECT id AS RecordID;
             RETURN;
         END IF;
@@ -101,7 +112,8 @@ BEGIN
         id := rx.RecordID;
     WHEN 'processtodispstatus.update' THEN
         UPDATE tbl_Prescription SET Dispense_Status = coalesce(p->>'dispense_status', Dispense_Status), Status = coalesce(p->>'status', Status),
-               LongRemark = coalesce(p->>'longremark', LongRemark), ModifiedDate = (p->>'modifieddate')::timestamp
+               LongRemark = coalesce(p->>'longremark', LongRemark), Delivery = coalesce(p->>'delivery', Delivery),
+               Delivery_Driver = coalesce(p->>'delivery_driver', Delivery_Driver), ModifiedDate = (p->>'modifieddate')::timestamp
          WHERE RecordID = id;
     WHEN 'processtodelivery.update' THEN
         UPDATE tbl_Prescription SET Delivery = p->>'delivery', ModifiedDate = (p->>'modifieddate')::timestamp WHERE RecordID = id;
@@ -214,7 +226,7 @@ CREATE FUNCTION RXP_DeliveryPrescription(p jsonb, OUT rs refcursor) LANGUAGE plp
 BEGIN
     IF lower(p->>'func') = 'report.deliverypres' THEN
         OPEN rs FOR SELECT * FROM Rx_PrescriptionList
-         WHERE coalesce(Delivery, '') NOT IN ('', 'No', 'N', '0') AND Fill_Date::date BETWEEN (p->>'argument2')::date AND (p->>'argument3')::date
+         WHERE upper(coalesce(Delivery, '')) NOT IN ('', 'NO', 'N', '0') AND Fill_Date::date BETWEEN (p->>'argument2')::date AND (p->>'argument3')::date
            AND PatientName ILIKE coalesce(p->>'argument1', '') || '%'
            AND (coalesce(p->>'argument4', '') = '' OR Delivery_Driver = p->>'argument4')
          ORDER BY Fill_Date, RecordID;

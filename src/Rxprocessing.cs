@@ -78,7 +78,7 @@ namespace DrateFen.BLL
         private DateTime _ModifiedDate = ClsGeneral.CurrentDateTime;
         private string _RefillRxId;
         private string _Tech;
-        private string _ScanRxImage;
+        private Byte[] _ScanRxImage;
         private string _Rph;
         private string _Ref;
         private string _Days;
@@ -493,7 +493,7 @@ namespace DrateFen.BLL
             set { _Tech = value; }
         }
 
-        public string ScanRxImage
+        public Byte[] ScanRxImage
         {
             get { return _ScanRxImage; }
             set { _ScanRxImage = value; }

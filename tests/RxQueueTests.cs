@@ -19,13 +19,18 @@ namespace DrateFen.Tests
         {
             long patient = RxTests.Patient("Hal", "Kent"), drug = RxTests.Drug("Sertraline rx"), doc = RxTests.Prescriber("Kutner");
             long a = RxTests.Enter(patient, drug, doc, refills: "3"), b = RxTests.Enter(patient, drug, doc);
-            Assert.Equal(new[] { a }, Ids(rx.TransferRXSearchRx(RxNo(a))));
+            long fill;
+            rx.AddRefill(new Rxprocessing { RxID = RxNo(a), Fill_Date = today.ToString(), Due_Date = today.ToString() }, out fill);
+            Assert.Equal(new[] { a, fill }, Ids(rx.TransferRXSearchRx(RxNo(a))));
+            Assert.Contains(fill, Ids(rx.AutoRefillQueue(Day(today))));
 
+            // the whole Rx goes, with every fill
             var outgoing = new Rxprocessing { RecordID = a, TransferId = "Lakeside Drugs", TransferredStatus = "Out" };
             long recid;
             Assert.Equal("SUCCESS", rx.TransferedRx(outgoing, out recid));
             Assert.Equal(a, recid);
             Assert.Empty(rx.TransferRXSearchRx(RxNo(a)).Rows);
+            Assert.DoesNotContain(fill, Ids(rx.AutoRefillQueue(Day(today))));
             Assert.Equal("Lakeside Drugs", rx.GetRx(a).Rows[0]["TransferredID"]);
 
             var refill = new Rxprocessing { RxID = RxNo(b), TransferId = "Hillside Rx", TransferredStatus = "Out", Fill_Date = today.ToString() };
@@ -69,10 +74,13 @@ namespace DrateFen.Tests
         {
             long patient = RxTests.Patient("Jon", "Vale"), drug = RxTests.Drug("Insulin rx"), doc = RxTests.Prescriber("Adams");
             long a = RxTests.Enter(patient, drug, doc, fill: today.AddDays(-2)), b = RxTests.Enter(patient, drug, doc, fill: today.AddDays(-2));
+            long c = RxTests.Enter(patient, drug, doc, fill: today.AddDays(-2));
             rx.UpdaterDelivery(new Rxprocessing { RecordID = a, Delivery = "Yes" });
             rx.UpdaterDelDriver(new Rxprocessing { RecordID = a, Delivery_Driver = "Sam" });
-            rx.UpdaterDelivery(new Rxprocessing { RecordID = b, Delivery = "Yes" });
-            rx.UpdaterDelDriver(new Rxprocessing { RecordID = b, Delivery_Driver = "Lou" });
+            rx.UpdaterDelGroup(new Rxprocessing { RecordID = b, Dispense_Status = "Ready", Delivery = "Yes", Delivery_Driver = "Lou" });
+            rx.UpdaterDelivery(new Rxprocessing { RecordID = c, Delivery = "NO" });
+            // a status change that sends no delivery keeps it
+            rx.UpdaterDisStatus(new Rxprocessing { RecordID = a, Dispense_Status = "Dispensed" });
 
             DataRow row = rx.DeliveryPresReport("jon", Day(today.AddDays(-7)), Day(today), "Sam").Rows.Cast<DataRow>().Single();
             Assert.Equal(a, row["RecordID"]);

@@ -29,7 +29,7 @@ namespace DrateFen.Tests
             rx = new Rxprocessing { Procedure = "RXP_Process", Function = "Process.Add", RxID = next.ToString(), PatientID = patient.ToString(),
                                     DrugId = drug.ToString(), PrescriberId = prescriber.ToString(), InsurancePlanId = plan, QtyFilled = "30", total = "45.00",
                                     Refills = refills, Sig = "1T BID", Dispense_Status = "Pending",
-                                    Fill_Date = (fill ?? today).ToString(), Due_Date = (fill ?? today).AddDays(30).ToString() };
+                                    Fill_Date = (fill ?? today).ToString(), Due_Date = (fill ?? today).AddDays(30).ToString(), ScanRxImage = new byte[] { 0x49, 0x49, 0x2A } };
             long id;
             Assert.Equal("SUCCESS", rx.Process(rx, out id));
             return id;
@@ -49,10 +49,11 @@ namespace DrateFen.Tests
             Assert.Equal(rxNo + 1, next);
             Assert.Equal(new[] { id }, Ids(new Rxprocessing().GetRxOfPatient(patient)));
 
-            var rx = new Rxprocessing { Procedure = "RXP_Process", Function = "Process.Update", RecordID = id, QtyFilled = "60", Sig = "1T QD" };
+            var rx = new Rxprocessing { Procedure = "RXP_Process", Function = "Process.Update", RecordID = id, RxID = rxNo.ToString(), QtyFilled = "60", Sig = "1T QD", ScanRxImage = new byte[] { 7 } };
             Assert.Equal("12345", rx.Process(rx));
             DataRow row = new Rxprocessing().GetRx(id).Rows[0];
             Assert.Equal(60m, row["QtyFilled"]);
+            Assert.Equal(new byte[] { 7 }, row["ScanRx"]);
             Assert.Equal("Ann Lee", row["PatientName"]);
             Assert.Equal(patient, row["PatientID"]);
 
@@ -69,6 +70,14 @@ namespace DrateFen.Tests
             long again;
             Assert.Equal("RECORD_EXIST", rx.Process(rx, out again));
             Assert.Equal(id, again);
+            Assert.Equal(new byte[] { 0x49, 0x49, 0x2A }, new Rxprocessing().GetRx(id).Rows[0]["ScanRx"]);
+
+            // nor may another Rx take it by an update
+            long other = Enter(Patient("Cy", "Ng"), Drug("Celecoxib rx"), Prescriber("Grey"));
+            rx = new Rxprocessing { Procedure = "RXP_Process", Function = "Process.Update", RecordID = other, RxID = RxNo(id).ToString(), QtyFilled = "1" };
+            Assert.Equal("RECORD_EXIST", rx.Process(rx, out again));
+            Assert.Equal(new[] { id }, Ids(new Rxprocessing().Search(RxNo(id).ToString())));
+            Assert.Equal(30m, new Rxprocessing().GetRx(other).Rows[0]["QtyFilled"]);
         }
 
         [Fact]
