@@ -27,13 +27,13 @@ BEGIN
             RETURN;
         END IF;
         INSERT INTO Rx_Printing (RecordID, POSPrinter, RegRecPrintNo, CCRecPrintNo, ChargeAccCCRecprint, ChargeAccPayRecPrint,
-                                 ChgRecPrintNo, Status, CreatedDate, ModifiedDate)
+                                 ChgRecPrintNo, Remark, Status, CreatedDate, ModifiedDate)
         VALUES (r.RecordID, r.POSPrinter, r.RegRecPrintNo, r.CCRecPrintNo, r.ChargeAccCCRecprint, r.ChargeAccPayRecPrint,
-                r.ChgRecPrintNo, r.Status, stamp, stamp);
+                r.ChgRecPrintNo, r.Remark, r.Status, stamp, stamp);
     WHEN 'posprinting.update' THEN
         UPDATE Rx_Printing SET POSPrinter = r.POSPrinter, RegRecPrintNo = r.RegRecPrintNo, CCRecPrintNo = r.CCRecPrintNo,
                ChargeAccCCRecprint = r.ChargeAccCCRecprint, ChargeAccPayRecPrint = r.ChargeAccPayRecPrint,
-               ChgRecPrintNo = r.ChgRecPrintNo, Status = r.Status, ModifiedDate = stamp
+               ChgRecPrintNo = r.ChgRecPrintNo, Remark = r.Remark, Status = r.Status, ModifiedDate = stamp
          WHERE RecordID = r.RecordID;
     WHEN 'printing.updateremark' THEN
         UPDATE Rx_Printing SET Remark = r.Remark, ModifiedDate = stamp WHERE RecordID = r.RecordID;

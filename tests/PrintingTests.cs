@@ -13,15 +13,18 @@ namespace DrateFen.Tests
         [Fact]
         public void P1_P3_SavedPrinterSettingsAreReadBackByHardDriveIdListAndName()
         {
-            var p = new Printing { RecordID = 4401, POSPrinter = "Epson TM-T88", RegularReceiptPrint = "2", CCReceiptPrint = "1", Status = "Active" };
+            var p = new Printing { RecordID = 4401, POSPrinter = "Epson TM-T88", RegularReceiptPrint = "2", CCReceiptPrint = "1", Status = "Active", Remark = "front" };
             Assert.Equal("12345", p.Add(p));
+            Assert.Equal("front", p.GetID("4401").Rows[0]["Remark"]);
             p.ChgAccReceiptPrint = "3";
+            p.Remark = "counter";
             Assert.Equal("12345", p.Update(p));
 
             DataRow row = p.GetID("4401").Rows[0];
             Assert.Equal("Epson TM-T88", row["POSPrinter"]);
             Assert.Equal("2", row["RegRecPrintNo"]);
             Assert.Equal("3", row["ChgRecPrintNo"]);
+            Assert.Equal("counter", row["Remark"]);
             Assert.Contains(p.List().Rows.Cast<DataRow>(), r => (long)r["RecordID"] == 4401);
             Assert.Single(p.Search("TM-T88").Rows);
             Assert.Empty(p.Search("Zebra").Rows);
