@@ -69,13 +69,17 @@ CREATE TABLE POS_InventoryReturn (
     ModifiedDate timestamp
 );
 
--- A return to vendor (@IsEditMode '1' edits return @Recordid, @IsDelete '1' deletes it).
+-- A return to vendor (@IsEditMode '1' edits return @Recordid, @IsDelete '1' deletes it; neither
+-- changes anything when there is no such return).
 CREATE FUNCTION RXP_POSInventoryReturn(p jsonb) RETURNS void LANGUAGE plpgsql AS $$
 DECLARE
     old POS_InventoryReturn;
     id bigint := (p->>'recordid')::bigint;
 BEGIN
     SELECT * INTO old FROM POS_InventoryReturn WHERE RecordID = id;
+    IF NOT FOUND AND (p->>'isdelete' = '1' OR p->>'iseditmode' = '1') THEN
+        RETURN;
+    END IF;
     IF p->>'isdelete' = '1' OR p->>'iseditmode' = '1' THEN
         PERFORM move_stock(old.ItemID, old.QtyDebited);
         DELETE FROM POS_InventoryReturn WHERE RecordID = id;

@@ -201,8 +201,12 @@ BEGIN
 END $$;
 
 -- Drawer balances: Opening, Cash (cash equivalent), PickUp and Lotto entries of a pharmacist.
+-- Drawer entries and receipts are numbered in the order they are made, across both tables.
+CREATE SEQUENCE POS_EntryNo;
+
 CREATE TABLE POS_DrawerBalance (
     RefID bigserial PRIMARY KEY,
+    EntryNo bigint DEFAULT nextval('POS_EntryNo'),
     BalanceType varchar(20),
     Amount numeric(12, 2),
     Remark varchar(200),
@@ -242,6 +246,7 @@ END $$;
 -- POS sales receipts; the POS sale screens outside this library write them.
 CREATE TABLE POS_Receipt (
     RecordID bigserial PRIMARY KEY,
+    EntryNo bigint DEFAULT nextval('POS_EntryNo'),
     BillNo varchar(50),
     ReceiptDate timestamp,
     PayMode varchar(50),
@@ -262,15 +267,15 @@ END $$;
 CREATE FUNCTION RXP_BatchReport(p jsonb, OUT rs refcursor) LANGUAGE plpgsql AS $$
 BEGIN
     IF lower(p->>'func') = 'batchreport.getcashledger' THEN
-        OPEN rs FOR SELECT *, sum(CashIn - CashOut) OVER (ORDER BY EntryDate, Entry) AS CashInDrawer FROM (
+        OPEN rs FOR SELECT *, sum(CashIn - CashOut) OVER (ORDER BY EntryDate, EntryNo) AS CashInDrawer FROM (
             SELECT CreatedDate AS EntryDate, BalanceType AS Entry, Remark,
                    CASE WHEN BalanceType = 'PickUp' THEN 0 ELSE Amount END AS CashIn,
-                   CASE WHEN BalanceType = 'PickUp' THEN Amount ELSE 0 END AS CashOut
+                   CASE WHEN BalanceType = 'PickUp' THEN Amount ELSE 0 END AS CashOut, EntryNo
               FROM POS_DrawerBalance
             UNION ALL
-            SELECT ReceiptDate, 'Receipt ' || BillNo, PayMode, Amount, 0 FROM POS_Receipt WHERE PayMode = 'Cash') e
+            SELECT ReceiptDate, 'Receipt ' || BillNo, PayMode, Amount, 0, EntryNo FROM POS_Receipt WHERE PayMode = 'Cash') e
          WHERE EntryDate::date BETWEEN (p->>'argument1')::date AND (p->>'argument2')::date
-         ORDER BY EntryDate, Entry;
+         ORDER BY EntryDate, EntryNo;
     END IF;
 END $$;
 

@@ -115,9 +115,11 @@ namespace DrateFen.Tests
             DateTime day = today.AddDays(-20);
             Assert.Equal(new[] { "B-77", "B-78" }, pos.GetReceiptReprint(Day(day), Day(day), "").Rows.Cast<DataRow>().Select(r => r["BillNo"]));
             Assert.Single(pos.GetReceiptReprint(Day(day.AddDays(-10)), Day(day), "B-70").Rows);
-            DataRow cash = pos.GetBatchData(Day(day), Day(day)).Rows.Cast<DataRow>().Single();
-            Assert.Equal("Receipt B-77", cash["Entry"]);
-            Assert.Equal(12.5m, cash["CashInDrawer"]);
+            // a pick-up made after the sale, in the same second
+            Db.Query("insert into POS_DrawerBalance (BalanceType, Amount, CreatedDate) values ('PickUp', 5, @p0)", day.AddHours(10));
+            DataTable cash = pos.GetBatchData(Day(day), Day(day));
+            Assert.Equal(new object[] { "Receipt B-77", "PickUp" }, cash.Rows.Cast<DataRow>().Select(r => r["Entry"]));
+            Assert.Equal(new object[] { 12.5m, 7.5m }, cash.Rows.Cast<DataRow>().Select(r => r["CashInDrawer"]));
         }
 
         [Fact]
@@ -169,6 +171,14 @@ namespace DrateFen.Tests
             ret.IsDelete = "1";
             ret.ReturnInventory(ret);
             Assert.Equal(100m, Qoh(drug));
+            // an edit of a return that is not there changes nothing; new returns still save
+            ret.IsDelete = "0";
+            ret.RecordID++;
+            ret.ReturnInventory(ret);
+            Assert.Equal(100m, Qoh(drug));
+            ret.IsEditMode = "0";
+            ret.ReturnInventory(ret);
+            Assert.Equal(75m, Qoh(drug));
         }
 
         [Fact]
