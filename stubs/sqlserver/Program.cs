@@ -1,10 +1,17 @@
 // SQL Server stand-in. SQL Server can't run here, so this small program stands in for it: it listens
 // on 127.0.0.1, speaks the part of the TDS protocol that System.Data.SqlClient uses (login without TLS,
 // SQL batches, procedure calls with output parameters, sp_executesql, transactions) and hands every
-// statement to PostgreSQL. A procedure call `name` runs `SELECT * FROM name($1::jsonb)` with every
-// parameter in one JSON object; its refcursor columns are the result sets and the columns named like
-// output parameters fill them (shared/DESIGN.md). Settings: SQLSERVER_PORT (default 14330) and
-// PG_CONNECTION (an Npgsql connection string).
+// statement to PostgreSQL. The convention with db/:
+// - A procedure call `name` (brackets and `dbo.` dropped) runs `SELECT * FROM name($1::jsonb)`; $1 holds
+//   every parameter sent, keyed by its name lower-cased without '@', its value as text (JSON null for
+//   NULL). A parameter whose C# value is null is not sent, so its key is missing; a name sent twice is
+//   refused.
+// - The function's refcursor columns are the result sets, in order; a column named like an output
+//   parameter fills it (`OUT errorcode bigint` fills @ErrorCode).
+// - SQL text runs as given, its @names as parameters. A client transaction is BEGIN ... COMMIT or
+//   ROLLBACK on that client's PostgreSQL connection; outside one each request is its own. A
+//   PostgreSQL error reaches the caller as a SqlException with its message.
+// Settings: SQLSERVER_PORT (default 14330) and PG_CONNECTION (an Npgsql connection string).
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json;
