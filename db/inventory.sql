@@ -77,10 +77,10 @@ DECLARE
     id bigint := (p->>'recordid')::bigint;
 BEGIN
     SELECT * INTO old FROM POS_InventoryReturn WHERE RecordID = id;
-    IF NOT FOUND AND (p->>'isdelete' = '1' OR p->>'iseditmode' = '1') THEN
-        RETURN;
-    END IF;
     IF p->>'isdelete' = '1' OR p->>'iseditmode' = '1' THEN
+        IF NOT FOUND THEN
+            RETURN;
+        END IF;
         PERFORM move_stock(old.ItemID, old.QtyDebited);
         DELETE FROM POS_InventoryReturn WHERE RecordID = id;
     END IF;
