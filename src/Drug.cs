@@ -1472,6 +1472,10 @@ namespace DrateFen.BLL
             {
                 throw ex;
             }
+            finally
+            {
+                cmd.Connection.Close();
+            }
         }
         #endregion
 
@@ -1669,6 +1673,10 @@ namespace DrateFen.BLL
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                cmd.Connection.Close();
             }
         }
         
@@ -2795,11 +2803,11 @@ namespace DrateFen.BLL
 
         public DataTable GetTempDrug(string DrugId)
         {
+            SqlCommand cmd = new SqlCommand();
+            ConnManager cManager = new ConnManager();
+            cmd.Connection = cManager.OpenDBConnection;
             try
             {
-                SqlCommand cmd = new SqlCommand();
-                ConnManager cManager = new ConnManager();
-                cmd.Connection = cManager.OpenDBConnection;
                 cmd.CommandText = "RXP_GetTempDrug";
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add("@recordId", SqlDbType.VarChar).Value = DrugId;
@@ -2812,6 +2820,10 @@ namespace DrateFen.BLL
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                cmd.Connection.Close();
             }
 
         }

@@ -37,9 +37,9 @@ namespace DrateFen.BLL
             else
                 cmd.CommandText = "delete from dbo.Rx_TestPRNReport ";
 
-			cmd.ExecuteNonQuery();
             try
 			{
+				cmd.ExecuteNonQuery();
 				// Each item must be a ChildPRNSetting. A null list or another item type throws
 				// inside the try, which rolls back and returns false. An empty list still commits
 				// the delete, which leaves the layout empty.
@@ -79,6 +79,10 @@ namespace DrateFen.BLL
 			{
 				transPriv.Rollback();
 				return false;
+			}
+			finally
+			{
+				cmd.Connection.Close();
 			}
 		}
 	}

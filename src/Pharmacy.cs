@@ -674,11 +674,11 @@ namespace DrateFen.BLL
         /// </summary>
         public DataTable GetPharmacyName()
         {
+            SqlCommand cmd = new SqlCommand();
+            ConnManager cManager = new ConnManager();
+            cmd.Connection = cManager.OpenDBConnection;
             try
             {
-                SqlCommand cmd = new SqlCommand();
-                ConnManager cManager = new ConnManager();
-                cmd.Connection = cManager.OpenDBConnection;
                 cmd.CommandText = "RXP_GetTopPharmacyName";
                 cmd.CommandType = CommandType.StoredProcedure;
                 // ExecuteNonQuery runs the procedure and discards its rows. Fill below runs it
@@ -693,6 +693,10 @@ namespace DrateFen.BLL
             catch (Exception e)
             {
                 throw (e);
+            }
+            finally
+            {
+                cmd.Connection.Close();
             }
         }
 

@@ -114,10 +114,10 @@ namespace DrateFen.BLL
             // A null user id is sent as DBNull; "UserId = NULL" matches no rows, so nothing is
             // deleted.
             tobj.Parameters.Add("@UserId", SqlDbType.VarChar).Value = (object)UserId ?? DBNull.Value;
-            tobj.ExecuteNonQuery();
 
             try
             {
+                tobj.ExecuteNonQuery();
                 // Every item must be a UserRightsChild, or the cast throws and everything rolls
                 // back. An empty list still commits, leaving the user with no rights.
                 foreach (UserRightsChild obj in objUserRightChild)
@@ -144,6 +144,10 @@ namespace DrateFen.BLL
             {
                 Trans.Rollback();
                 return (false);
+            }
+            finally
+            {
+                tobj.Connection.Close();
             }
         }
 

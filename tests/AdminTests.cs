@@ -143,7 +143,8 @@ namespace DrateFen.Tests
             Assert.Equal("1234567", row["NCPDP"]);
             Assert.Contains(p.List().Rows.Cast<DataRow>(), r => (long)r["RecordID"] == p.RecordID);
             Assert.Empty(p.Search("no such store").Rows);
-            Assert.Equal((string)p.List().Rows.Cast<DataRow>().OrderBy(r => (long)r["RecordID"]).First()["Name"], p.GetPharmacyName().Rows[0][0]);
+            object top = p.GetPharmacyName().Rows[0][0];
+            Assert.Equal((string)p.List().Rows.Cast<DataRow>().OrderBy(r => (long)r["RecordID"]).First()["Name"], top);
         }
 
         [Fact]

@@ -88,6 +88,7 @@ namespace DrateFen.Tests
             cmd.Transaction = cmd.Connection.BeginTransaction();
             Assert.True(new Rxprocessing().DeleteDiagnosisCode("880", "", ref cmd));
             cmd.Transaction.Commit();
+            cmd.Connection.Close();
             Assert.Equal(new object[] { 881L }, Db.Query("select RxID from RX_RxDigCode where RxID in (880, 881)").Rows.Cast<DataRow>().Select(r => r[0]));
         }
 

@@ -130,11 +130,11 @@ namespace DrateFen.BLL.POS
         /// </summary>
         public DataTable GetID()
         {
+            SqlCommand cmd = new SqlCommand();
+            ConnManager cNN = new ConnManager();
+            cmd.Connection = cNN.OpenDBConnection;
             try
             {
-                SqlCommand cmd = new SqlCommand();
-                ConnManager cNN = new ConnManager();
-                cmd.Connection = cNN.OpenDBConnection;
                 cmd.CommandText = "POS_GetDeptId";
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.ExecuteNonQuery();
@@ -150,6 +150,10 @@ namespace DrateFen.BLL.POS
             {
                 // Errors reach the caller as the same exception object. No logging happens here.
                 throw ex;
+            }
+            finally
+            {
+                cmd.Connection.Close();
             }
         }
         #region Private

@@ -266,6 +266,10 @@ namespace DrateFen.BLL.POS
                 objTran.Rollback();
                 throw ex;
             }
+            finally
+            {
+                cmd.Connection.Close();
+            }
 
         }
 
@@ -315,6 +319,10 @@ namespace DrateFen.BLL.POS
             {
                 objTran.Rollback();
                 throw ex;
+            }
+            finally
+            {
+                cmd.Connection.Close();
             }
 
         }
@@ -386,6 +394,10 @@ namespace DrateFen.BLL.POS
                 objTran.Rollback();
                 throw ex;
             }
+            finally
+            {
+                cmd.Connection.Close();
+            }
         }
         /// <summary>
         /// Runs POS_CategoryInsert, the same procedure and parameters as CateAdd, on the caller's
@@ -419,11 +431,11 @@ namespace DrateFen.BLL.POS
         /// </summary>
         public DataTable GetDeptinfoID()
         {
+            SqlCommand cmd = new SqlCommand();
+            ConnManager cNN = new ConnManager();
+            cmd.Connection = cNN.OpenDBConnection;
             try
             {
-                SqlCommand cmd = new SqlCommand();
-                ConnManager cNN = new ConnManager();
-                cmd.Connection = cNN.OpenDBConnection;
                 cmd.CommandText = "POS_GetDeptInfo";
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.ExecuteNonQuery();
@@ -436,6 +448,10 @@ namespace DrateFen.BLL.POS
             {
                 throw ex;
             }
+            finally
+            {
+                cmd.Connection.Close();
+            }
         }
 
         /// <summary>
@@ -444,11 +460,11 @@ namespace DrateFen.BLL.POS
         /// </summary>
         public DataTable GetDeptinfoID(string Deptid)
         {
+            SqlCommand cmd = new SqlCommand();
+            ConnManager cNN = new ConnManager();
+            cmd.Connection = cNN.OpenDBConnection;
             try
             {
-                SqlCommand cmd = new SqlCommand();
-                ConnManager cNN = new ConnManager();
-                cmd.Connection = cNN.OpenDBConnection;
                 cmd.CommandText = "POS_GetDeptInfo_byId";
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.AddWithValue("Department_ID", Deptid);
@@ -461,6 +477,10 @@ namespace DrateFen.BLL.POS
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                cmd.Connection.Close();
             }
         }
     
