@@ -2094,11 +2094,10 @@ namespace DrateFen.BLL
                 DB.SetData(cmd); 
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
-                // Any failure is reported by returning false rather than by throwing.
-                return false;
-
+                // Failures are rethrown, so a failed detail row rolls the whole save back.
+                throw ex;
             }
         }
         #endregion

@@ -58,6 +58,10 @@ namespace DrateFen.Tests
             Assert.ThrowsAny<Exception>(() => drug.AddDrugDetail(drug, new Drug(), new[] { "44444-0001-01" }, none, none, none, none, none, none, none, none, none,
                                                                  new Drug { genericdrug = new GenericDrug[0] }, out id));
             Assert.Empty(Db.Query("select * from Rx_Drug where Drug_Name = 'Half saved'").Rows);
+            // so does a compound detail the database refuses
+            Assert.ThrowsAny<Exception>(() => drug.AddDrugDetail(drug, new Drug { CompoundType = new string('C', 51) }, none, none, none, none, none, none, none, none, none, none,
+                                                                 new Drug { genericdrug = new GenericDrug[0] }, out id));
+            Assert.Empty(Db.Query("select * from Rx_Drug where Drug_Name = 'Half saved'").Rows);
             // a second active drug with the same NDC gets no id back
             SaveDrug("First", "55555-0001-01");
             Assert.ThrowsAny<Exception>(() => SaveDrug("Second", "55555-0001-01"));
