@@ -129,7 +129,7 @@ namespace DrateFen.BLL
                     // The delete ran as text; from here the command runs as a stored procedure.
                     tobj.CommandType = CommandType.StoredProcedure;
                     tobj.Parameters.Add("@RecordId", SqlDbType.VarChar).Value = obj.RecordId;
-                    tobj.Parameters.Add("@AppId", SqlDbType.VarChar).Value = obj.RecordId;
+                    tobj.Parameters.Add("@AppId", SqlDbType.VarChar).Value = obj.ApplicationId;
                     tobj.Parameters.Add("@UserId", SqlDbType.VarChar).Value = obj.UserId;
                     tobj.Parameters.Add("@FullAccess", SqlDbType.Int).Value = obj.FullAccess;
                     tobj.Parameters.Add("@ReadOnly", SqlDbType.Int).Value = obj.ReadOnly;

@@ -1,11 +1,12 @@
 namespace DrateFen.BLL
 {
     /// <summary>
-    /// One user's rights to one application module; RecordId is the module's id.
+    /// One user's rights to one application module, the one ApplicationId names.
     /// </summary>
     public class UserRightsChild
     {
         private long _RecordId;
+        private string _ApplicationId;
         private string _UserId;
         private int _FullAccess;
         private int _ReadOnly;
@@ -14,6 +15,11 @@ namespace DrateFen.BLL
         {
             get { return _RecordId; }
             set { _RecordId = value; }
+        }
+        public string ApplicationId
+        {
+            get { return _ApplicationId; }
+            set { _ApplicationId = value; }
         }
         public string UserId
         {

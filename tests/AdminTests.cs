@@ -100,7 +100,7 @@ namespace DrateFen.Tests
             Assert.Equal(6L, me.GetMyPreferences());
         }
 
-        static UserRightsChild Right(long module, string user, int full) => new UserRightsChild { RecordId = module, UserId = user, FullAccess = full, ReadOnly = 1 - full };
+        static UserRightsChild Right(long module, string user, int full) => new UserRightsChild { ApplicationId = module.ToString(), UserId = user, FullAccess = full, ReadOnly = 1 - full };
 
         [Fact]
         public void A8_UserRightsAreReplacedAsOneUnit()
