@@ -734,27 +734,22 @@ namespace DrateFen.BLL
 
 
 
-                // These values, and @DAW, @Signature and @EKey further down, are read from the
-                // fields of the instance this method runs on, not from _Rxprocessing. When the two
-                // are different objects, set IsPRN, IsTreatment, Timings, FormType,
-                // DiscontinueDate, DAW, Signature and EKey on the instance the call is made
-                // through. Otherwise the defaults ("NO", 0 or null) are sent.
-                command.Parameters.Add("@IsPRN", SqlDbType.VarChar).Value = _IsPRN;
-                command.Parameters.Add("@IsTreatment", SqlDbType.VarChar).Value = _IsTreatment;
+                command.Parameters.Add("@IsPRN", SqlDbType.VarChar).Value = _Rxprocessing._IsPRN;
+                command.Parameters.Add("@IsTreatment", SqlDbType.VarChar).Value = _Rxprocessing._IsTreatment;
 
-                command.Parameters.Add("@Timings", SqlDbType.VarChar).Value = _Timings;
+                command.Parameters.Add("@Timings", SqlDbType.VarChar).Value = _Rxprocessing._Timings;
 
-                command.Parameters.Add("@formType", SqlDbType.VarChar).Value = _formType;
+                command.Parameters.Add("@formType", SqlDbType.VarChar).Value = _Rxprocessing._formType;
 
-                command.Parameters.Add("@DiscontinueDate", SqlDbType.DateTime).Value = _discontinueDate;
+                command.Parameters.Add("@DiscontinueDate", SqlDbType.DateTime).Value = _Rxprocessing._discontinueDate;
 
 
-                command.Parameters.Add("@DAW", SqlDbType.Int).Value = _DAW;
+                command.Parameters.Add("@DAW", SqlDbType.Int).Value = _Rxprocessing._DAW;
 
 
 
-                command.Parameters.Add("@Signature", SqlDbType.VarChar).Value = _Signature;
-                command.Parameters.Add("@EKey", SqlDbType.VarChar).Value = _EKey;
+                command.Parameters.Add("@Signature", SqlDbType.VarChar).Value = _Rxprocessing._Signature;
+                command.Parameters.Add("@EKey", SqlDbType.VarChar).Value = _Rxprocessing._EKey;
 
                 command.Parameters.Add("@Triplicate", SqlDbType.VarChar).Value = _Rxprocessing.ControlTriplicate;
 
@@ -873,17 +868,14 @@ namespace DrateFen.BLL
                 command.Parameters.Add("@ErrorCode", SqlDbType.BigInt).Value = 0;
                 command.Parameters["@ErrorCode"].Direction = ParameterDirection.Output;
 
-                // As in the recid overload, these come from this instance's fields and not from
-                // _Rxprocessing. Set IsPRN, IsTreatment, Timings, FormType, DiscontinueDate, DAW,
-                // Signature and EKey on the object the method is called on.
-                command.Parameters.Add("@IsPRN", SqlDbType.VarChar).Value = _IsPRN;
-                command.Parameters.Add("@IsTreatment", SqlDbType.VarChar).Value = _IsTreatment;
-                command.Parameters.Add("@Timings", SqlDbType.VarChar).Value = _Timings;
-                command.Parameters.Add("@formType", SqlDbType.VarChar).Value = _formType;
-                command.Parameters.Add("@DiscontinueDate", SqlDbType.DateTime).Value = _discontinueDate;
-                command.Parameters.Add("@DAW", SqlDbType.Int).Value = _DAW;
-                command.Parameters.Add("@Signature", SqlDbType.VarChar).Value = _Signature;
-                command.Parameters.Add("@EKey", SqlDbType.VarChar).Value = _EKey;
+                command.Parameters.Add("@IsPRN", SqlDbType.VarChar).Value = _Rxprocessing._IsPRN;
+                command.Parameters.Add("@IsTreatment", SqlDbType.VarChar).Value = _Rxprocessing._IsTreatment;
+                command.Parameters.Add("@Timings", SqlDbType.VarChar).Value = _Rxprocessing._Timings;
+                command.Parameters.Add("@formType", SqlDbType.VarChar).Value = _Rxprocessing._formType;
+                command.Parameters.Add("@DiscontinueDate", SqlDbType.DateTime).Value = _Rxprocessing._discontinueDate;
+                command.Parameters.Add("@DAW", SqlDbType.Int).Value = _Rxprocessing._DAW;
+                command.Parameters.Add("@Signature", SqlDbType.VarChar).Value = _Rxprocessing._Signature;
+                command.Parameters.Add("@EKey", SqlDbType.VarChar).Value = _Rxprocessing._EKey;
                 command.Parameters.Add("@Triplicate", SqlDbType.VarChar).Value = _Rxprocessing.ControlTriplicate;
 
 
@@ -2174,8 +2166,8 @@ namespace DrateFen.BLL
             try
             {
                 objRxprocessing.Procedure = "RXP_Process";
-                // Goes through the Process overload without recid, which sends the columns from
-                // objRxprocessing and the flag fields, Signature and EKey from this instance.
+                // Goes through the Process overload without recid, which sends the columns,
+                // Signature and EKey from objRxprocessing.
                 objRxprocessing.Function = "Process.UpdateSign";
 
                 return Process(objRxprocessing);

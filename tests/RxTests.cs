@@ -102,8 +102,7 @@ namespace DrateFen.Tests
             Assert.Equal(new object[] { "Nursing home", "Nursing home", DBNull.Value },
                          new[] { a, b, c }.Select(id => new Rxprocessing().GetRx(id).Rows[0]["formType"]));
 
-            var signing = new Rxprocessing { Signature = "Cy Ho", EKey = "k-77" };
-            Assert.Equal("12345", signing.UpdaterSignature(new Rxprocessing { RecordID = a }));
+            Assert.Equal("12345", new Rxprocessing().UpdaterSignature(new Rxprocessing { RecordID = a, Signature = "Cy Ho", EKey = "k-77" }));
             DataRow row = new Rxprocessing().GetRx(a).Rows[0];
             Assert.Equal("Cy Ho", row["Signature"]);
             Assert.Equal("k-77", row["EKey"]);
