@@ -94,7 +94,7 @@ namespace DrateFen.BLL
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add("@RecordID", SqlDbType.BigInt).Value = _RxSignatureDelete.RecordID;
                 cmd.Parameters.Add("@func", SqlDbType.VarChar).Value = _RxSignatureDelete.Function;
-                cmd.Parameters.Add("@ModifiedDate", SqlDbType.VarChar).Value = _RxSignatureDelete.ModifiedDate;
+                cmd.Parameters.Add("@ModifiedDate", SqlDbType.VarChar).Value = _RxSignatureDelete.ModifiedDate.ToString("s");
                 // @ErrorCode is an output parameter filled by the procedure. The 0 only gives it a
                 // starting value.
                 cmd.Parameters.Add("@ErrorCode", SqlDbType.BigInt).Value = 0;             

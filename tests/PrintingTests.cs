@@ -2,7 +2,9 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using DrateFen.BLL;
 using Xunit;
 
@@ -113,14 +115,23 @@ namespace DrateFen.Tests
         public void P8_P9_RxSignatureIsDeletedAndDispenseStatusReset()
         {
             long rx = Convert.ToInt64(Db.Scalar("insert into tbl_Prescription (Signature, EKey, Dispense_Status) values ('J Doe', 'k-9', 'Dispensed') returning RecordID"));
-            var delete = new RxSignatureDelete { RecordID = rx };
-            delete.DeleteRxSignature(delete);
-            delete.DispenseStatusUpdate(delete);
-
-            DataRow row = Db.Query("select Signature, EKey, Dispense_Status from tbl_Prescription where RecordID = @p0", rx).Rows[0];
+            var delete = new RxSignatureDelete { RecordID = rx, ModifiedDate = new DateTime(2026, 3, 4, 10, 30, 0) };
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");   // a screen that writes 04/03/2026
+            try
+            {
+                delete.DeleteRxSignature(delete);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            DataRow row = Db.Query("select Signature, EKey, ModifiedDate from tbl_Prescription where RecordID = @p0", rx).Rows[0];
             Assert.Equal(DBNull.Value, row["Signature"]);
             Assert.Equal(DBNull.Value, row["EKey"]);
-            Assert.Equal("Pending", row["Dispense_Status"]);
+            Assert.Equal(delete.ModifiedDate, row["ModifiedDate"]);
+            delete.DispenseStatusUpdate(delete);
+            Assert.Equal("Pending", Db.Scalar("select Dispense_Status from tbl_Prescription where RecordID = @p0", rx));
         }
 
         [Fact]
