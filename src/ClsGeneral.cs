@@ -9,7 +9,11 @@ namespace DrateFen.BLL
         {
             // Rebuilds the local time from its parts and drops the milliseconds, e.g. 10:15:42.731
             // becomes 10:15:42. The getter never reads _CurrentDate.
-            get { return new DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second); }
+            get
+            {
+                DateTime now = System.DateTime.Now;
+                return new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
+            }
             set { _CurrentDate = value; }
         }
         /// <summary>
@@ -17,7 +21,8 @@ namespace DrateFen.BLL
         /// </summary>
         public static DateTime ServerDate()
         {
-            return new DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second);
+            DateTime now = System.DateTime.Now;
+            return new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
         }
     }
 }
