@@ -1224,7 +1224,7 @@ namespace DrateFen.BLL
                     if (cmd.Parameters["@ErrorCode"].Value.ToString() == "12345")
                         iErrCode = Result.Success.ToString();
                 }
-                return iDrugId.ToString();
+                return iDrugId;
             }
             catch (Exception ex)
             {
@@ -1413,7 +1413,7 @@ namespace DrateFen.BLL
                     _DrugCompund.RefRecordId = Convert.ToInt64(iDrugId);
                     // The compound detail row is written once per save, even when no ingredient
                     // has a product id. The bool result is not inspected here.
-                    _DrugCompund.AddCompDtl(_DrugCompund, ref cmd).ToString();
+                    _DrugCompund.AddCompDtl(_DrugCompund, ref cmd);
 
                     // The ingredient arrays are parallel: index i in every array describes the
                     // same ingredient. Each array must be at least as long as productId; a shorter
@@ -1442,7 +1442,7 @@ namespace DrateFen.BLL
                             _DrugCompund.DPRetailPrice = strCost[counter];
                             _DrugCompund.ModifierCode = strModifierCOde[counter];
                             _DrugCompund.Status = "1";
-                            _DrugCompund.AddCompDtlCost(_DrugCompund, ref cmd).ToString();
+                            _DrugCompund.AddCompDtlCost(_DrugCompund, ref cmd);
                         }
                     }
                     // Generic links are replaced, not merged. All existing links for this drug are
@@ -1633,7 +1633,7 @@ namespace DrateFen.BLL
                     _DrugCompund.Status = "1";
                     _DrugCompund.RefRecordId = Convert.ToInt64(iDrugId);
                     // Written once per save, whether or not any ingredient follows.
-                    _DrugCompund.AddCompDtl(_DrugCompund, ref cmd).ToString();
+                    _DrugCompund.AddCompDtl(_DrugCompund, ref cmd);
 
                     //each ingredient is saved with its product qualifier id, quantity and cost
                     for (int counter = 0; counter < productId.Length; counter++)
@@ -1656,7 +1656,7 @@ namespace DrateFen.BLL
                             _DrugCompund.DPRetailPrice = strCost[counter];
                             _DrugCompund.ModifierCode = strModifierCOde[counter];
                             _DrugCompund.Status = "1";
-                            _DrugCompund.AddCompDtlCost(_DrugCompund, ref cmd).ToString();
+                            _DrugCompund.AddCompDtlCost(_DrugCompund, ref cmd);
                         }
                     }
 

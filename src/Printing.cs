@@ -293,7 +293,7 @@ namespace DrateFen.BLL
                 obj.Procedure = "RXP_GetData";
                 obj.Function = "Printing.GetID";
                 obj.argument1 = harddriveid;
-                return (DataTable)obj.ProcessValue1().Tables[0];
+                return obj.ProcessValue1().Tables[0];
             }
             catch (Exception ex)
             {
@@ -310,7 +310,7 @@ namespace DrateFen.BLL
                 DB obj = new DB();
                 obj.Procedure = "RXP_GetData";
                 obj.Function = "Printing.List";
-                return (DataTable)obj.ProcessValue0().Tables[0];
+                return obj.ProcessValue0().Tables[0];
             }
             catch (Exception ex)
             {
@@ -330,7 +330,7 @@ namespace DrateFen.BLL
                 obj.Procedure = "RXP_GetData";
                 obj.Function = "Printing.Search";
                 obj.argument1 = pname;
-                return (DataTable)obj.ProcessValue1().Tables[0];
+                return obj.ProcessValue1().Tables[0];
             }
             catch (Exception ex)
             {

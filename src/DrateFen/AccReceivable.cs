@@ -290,7 +290,7 @@ namespace DrateFen
                 // A blank RxID_Adjusted is sent as "0", so the procedure always gets a value. A
                 // null RxID_Adjusted throws NullReferenceException at Trim, so callers must set
                 // it.
-                cmd.Parameters.Add("@RxID_Adjusted", SqlDbType.VarChar).Value = (objAcc.RxID_Adjusted.Trim() == "" ? "0".ToString() : objAcc.RxID_Adjusted);
+                cmd.Parameters.Add("@RxID_Adjusted", SqlDbType.VarChar).Value = (objAcc.RxID_Adjusted.Trim() == "" ? "0" : objAcc.RxID_Adjusted);
                 cmd.Parameters.Add("@AmountUnAdjusted", SqlDbType.VarChar).Value = objAcc.AmountUnAdjusted;
                 cmd.Parameters.Add("@RxIDsTotalAdustedAmt", SqlDbType.VarChar).Value = objAcc.RxIDsTotalAdustedAmt;
                 cmd.Parameters.Add("@CreditCardTransInfo", SqlDbType.VarChar).Value = objAcc.CreditCardTransInfo;
@@ -322,7 +322,7 @@ namespace DrateFen
 
                 cmd.Parameters.Add("@BeforeAdustment", SqlDbType.VarChar).Value = BeforeAdustment;
                 // Same rule as the payment call: blank becomes "0", and null throws at Trim.
-                cmd.Parameters.Add("@OldRxIDsAdjusted", SqlDbType.VarChar).Value = (OldRxIDsAdjusted.Trim() == "" ? "0".ToString() : OldRxIDsAdjusted);
+                cmd.Parameters.Add("@OldRxIDsAdjusted", SqlDbType.VarChar).Value = (OldRxIDsAdjusted.Trim() == "" ? "0" : OldRxIDsAdjusted);
                 cmd.Parameters.Add("@BillingID", SqlDbType.VarChar).Value = BillingID;
                 cmd.Parameters.Add("@TransactionType", SqlDbType.VarChar).Value = TransactionType;
                 cmd.Parameters.Add("@ChargeAccID", SqlDbType.VarChar).Value = ChargeAccID;
@@ -363,7 +363,7 @@ namespace DrateFen
                 cmd.Parameters.Add("@PaymentMode", SqlDbType.VarChar).Value = objAcc.Paymode;
                 cmd.Parameters.Add("@PaymentRemark", SqlDbType.VarChar).Value = objAcc.PayRemark;
 
-                cmd.Parameters.Add("@RxID_Adjusted", SqlDbType.VarChar).Value = (objAcc.RxID_Adjusted.Trim() == "" ? "0".ToString() : objAcc.RxID_Adjusted);
+                cmd.Parameters.Add("@RxID_Adjusted", SqlDbType.VarChar).Value = (objAcc.RxID_Adjusted.Trim() == "" ? "0" : objAcc.RxID_Adjusted);
                 cmd.Parameters.Add("@AmountUnAdjusted", SqlDbType.VarChar).Value = objAcc.AmountUnAdjusted;
                 cmd.Parameters.Add("@RxIDsTotalAdustedAmt", SqlDbType.VarChar).Value = objAcc.RxIDsTotalAdustedAmt;
 
@@ -483,10 +483,10 @@ namespace DrateFen
                 obj.Function = "AccountReceivable.ChargeAccBalance";
                 obj.argument1 = PatientId;
                 obj.argument2 = FromDate.ToString("MM/dd/yyyy");
-                obj.argument3 = (Befoer1Month).ToString("MM/dd/yyyy");
-                obj.argument4 = (Befoer2Month).ToString("MM/dd/yyyy");
-                obj.argument5 = (Befoer3Month).ToString("MM/dd/yyyy");
-                obj.argument6 = (Befoer4Month).ToString("MM/dd/yyyy");
+                obj.argument3 = Befoer1Month.ToString("MM/dd/yyyy");
+                obj.argument4 = Befoer2Month.ToString("MM/dd/yyyy");
+                obj.argument5 = Befoer3Month.ToString("MM/dd/yyyy");
+                obj.argument6 = Befoer4Month.ToString("MM/dd/yyyy");
                 obj.argument7 = ToDate.ToString("MM/dd/yyyy");
                 return obj.ProcessValue23();
             }
@@ -510,7 +510,7 @@ namespace DrateFen
                 obj.argument2 = FromDate;
                 obj.argument3 = ToDate;
                 // Only the first table is used; the caller checks whether any row came back.
-                return (DataTable)obj.ProcessValue22().Tables[0];
+                return obj.ProcessValue22().Tables[0];
             }
             catch (Exception ex)
             {
@@ -533,7 +533,7 @@ namespace DrateFen
                 obj.argument1 = pid;
                 obj.argument2 = FromDate;
                 obj.argument3 = ToDate;
-                return (DataTable)obj.ProcessValue22().Tables[0];
+                return obj.ProcessValue22().Tables[0];
             }
             catch (Exception ex)
             {
