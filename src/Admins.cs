@@ -353,7 +353,6 @@ namespace DrateFen.BLL
                 _scmd.Parameters["@ErrorCode"].Direction = ParameterDirection.Output;
                 _scmd.Parameters.Add("@Permission", System.Data.SqlDbType.BigInt).Value = _Admins.Permissions;
                 _scmd.Parameters.Add("@Preferences", System.Data.SqlDbType.BigInt).Value = _Admins.UserPreferences;
-                _Result = "";
                 // The output parameter holds the procedure's value only after the command has run,
                 // so the checks below must follow this call.
                 DB.GetData(_scmd);
@@ -775,8 +774,7 @@ namespace DrateFen.BLL
                 cmd.Parameters.Add("@func", System.Data.SqlDbType.VarChar).Value = this.Function;
                 cmd.Parameters.Add("@ErrorCode", System.Data.SqlDbType.BigInt).Value = 0;
                 cmd.Parameters["@ErrorCode"].Direction = ParameterDirection.Output;
-                DataTable returnddt = new DataTable();
-                returnddt = DB.GetData(cmd);
+                DataTable returnddt = DB.GetData(cmd);
                 // Returns 0 when no row or more than one row comes back. With exactly one row, the
                 // first column must hold a whole number, or Convert throws.
                 if (returnddt.Rows.Count == 1)
@@ -809,8 +807,7 @@ namespace DrateFen.BLL
                 cmd.Parameters.Add("@func", System.Data.SqlDbType.VarChar).Value = this.Function;
                 cmd.Parameters.Add("@ErrorCode", System.Data.SqlDbType.BigInt).Value = 0;
                 cmd.Parameters["@ErrorCode"].Direction = ParameterDirection.Output;
-                DataTable returnddt = new DataTable();
-                returnddt = DB.GetData(cmd);
+                DataTable returnddt = DB.GetData(cmd);
                 if (returnddt.Rows.Count == 1)
                     return Convert.ToInt64(returnddt.Rows[0][0].ToString());
                 else

@@ -1104,7 +1104,6 @@ namespace DrateFen.BLL
             // Stays "0" if anything throws before a row is read.
             iDrugId = "0";
             string iErrCode = "";
-            DataTable dtValue = new DataTable();
             try
             {
                 SqlCommand cmd = DBAccess.GetCommand(_Drug.Procedure);
@@ -1207,7 +1206,7 @@ namespace DrateFen.BLL
                 // execution so the procedure can write its code back into it.
                 cmd.Parameters.Add("@ErrorCode", SqlDbType.BigInt).Value = 0;
                 cmd.Parameters["@ErrorCode"].Direction = ParameterDirection.Output;
-                dtValue = DB.GetData(cmd);
+                DataTable dtValue = DB.GetData(cmd);
 
                 try
                 {
@@ -1244,7 +1243,6 @@ namespace DrateFen.BLL
         public bool ProcessDrug(Drug _Drug, Drug _DrugCompund, string[] productId, string[] ProdectName, string[] CostArr, string[] AcqCostArr, string[] LotNoArr, string[] LotExpArr, string[] strBase, string[] strQuantity, string[] strCost, string[] strModifierCOde, Drug _DrugGeneric, out string iDrugId)
         {
             iDrugId = "0";
-            DataTable dtValue = new DataTable();
             // The command is built here, not taken from DBAccess, because it must own the
             // connection the transaction starts on. The helper methods below receive it by
             // reference and reuse it, so they run inside that transaction.
@@ -1393,7 +1391,7 @@ namespace DrateFen.BLL
                 // rest.
                 cmd.Transaction = Transaction;
 
-                dtValue = DB.GetData(cmd);
+                DataTable dtValue = DB.GetData(cmd);
 
                 try
                 {
@@ -1488,7 +1486,6 @@ namespace DrateFen.BLL
         public bool ProcessForCompoundDrug(Drug _Drug, Drug _DrugCompund, string[] productId, string[] ProdectName, string[] CostArr, string[] AcqCostArr, string[] LotNoArr, string[] LotExpArr, string[] strProductQualId, string[] strQuantity, string[] strCost, string[] strModifierCOde, out string iDrugId)
         {
             iDrugId = "0";
-            DataTable dtValue = new DataTable();
             SqlCommand cmd = new SqlCommand();
             cmd.CommandType = CommandType.StoredProcedure;
             SqlTransaction Transaction = null;
@@ -1616,7 +1613,7 @@ namespace DrateFen.BLL
                 Transaction = cmd.Connection.BeginTransaction();
                 cmd.Transaction = Transaction;
 
-                dtValue = DB.GetData(cmd);
+                DataTable dtValue = DB.GetData(cmd);
 
                 try
                 {
@@ -1691,7 +1688,6 @@ namespace DrateFen.BLL
         /// </summary>
         public string Process(Drug _Drug)
         {
-            DataTable dtValue = new DataTable();
             try
             {
                 SqlCommand cmd = DBAccess.GetCommand(_Drug.Procedure);
@@ -1768,7 +1764,6 @@ namespace DrateFen.BLL
         /// </summary>
         public string cmDdTlProcess(Drug _Drug)
         {
-            DataTable dtValue = new DataTable();
             try
             {
                 SqlCommand cmd = DBAccess.GetCommand(_Drug.Procedure);
@@ -1809,7 +1804,6 @@ namespace DrateFen.BLL
         /// </summary>
         public string cmDdTlCostProcess(Drug _Drug)
         {
-            DataTable dtValue = new DataTable();
             try
             {
                 SqlCommand cmd = DBAccess.GetCommand(_Drug.Procedure);
@@ -1851,7 +1845,6 @@ namespace DrateFen.BLL
 		public string GenericDrugProcess(Drug _Drug)
 		{
 			string iErrCode = "";
-			DataTable dtValue=new DataTable(); 
 			try
 			{
 				SqlCommand cmd = DBAccess.GetCommand(_Drug.Procedure);
@@ -2140,7 +2133,7 @@ namespace DrateFen.BLL
                 cmd.Parameters.Add("@ErrorCode", SqlDbType.BigInt).Value = 0;
                 cmd.Parameters["@ErrorCode"].Direction = ParameterDirection.Output;
                 cmd.Parameters.Add("@Currentdate", SqlDbType.DateTime).Value = ClsGeneral.CurrentDateTime;             
-                DataTable dt = DB.GetData(cmd);
+                DB.GetData(cmd);
                 return true;
             }
             catch (Exception ex)
@@ -3212,7 +3205,6 @@ namespace DrateFen.BLL
             try
             {
                 DB db = new DB();
-                DataSet dstgridData = new DataSet();
                 db.Procedure = "RXP_DrugReport";               
                 db.argument1 = str;
                 db.argument2 = str1;
@@ -3220,8 +3212,7 @@ namespace DrateFen.BLL
                 db.argument4 = str3;
                 db.argument5 = str4;
                 db.argument6 = str5;
-                dstgridData = db.ProcessValue6();
-                return dstgridData;
+                return db.ProcessValue6();
             }
             catch (Exception ex)
             {
@@ -3238,13 +3229,11 @@ namespace DrateFen.BLL
             try
             {
                 DB db = new DB();
-                DataSet dstgridData = new DataSet();
                 db.Procedure = "RXP_InventoryReport";
                 db.argument1 = FromDate;
                 db.argument2 = ToDate;
                 db.argument3 = DrugId;
-                dstgridData = db.ProcessValue5();
-                return dstgridData;
+                return db.ProcessValue5();
             }
             catch (Exception ex)
             {

@@ -205,15 +205,12 @@ namespace DrateFen.BLL
 
 			try
 			{
-				DataSet ds = new DataSet();
 				DB objDB = new DB();
 				objDB.Procedure = "RXP_Getdata";
                 objDB.Function = "Inventory.GetID";
                 objDB.argument1 = RecordId;
 
-				ds = objDB.ProcessValue1();
-
-				return ds;
+				return objDB.ProcessValue1();
 			}
 			catch(Exception exp)
 			{
@@ -229,14 +226,12 @@ namespace DrateFen.BLL
         {
             try
             {
-                DataSet ds = new DataSet();
                 DB objDB = new DB();
                 
                 objDB.Procedure = "RXP_Getdata";
                 objDB.Function = "Inventory.List";
-                ds = objDB.ProcessValue0();
                 // Throws if the procedure returns no result set.
-                return ds.Tables[0];
+                return objDB.ProcessValue0().Tables[0];
             }
             catch (Exception exp)
             {
@@ -252,14 +247,12 @@ namespace DrateFen.BLL
 
             try
             {
-                DataSet ds = new DataSet();
                 DB objDB = new DB();
                 objDB.Procedure = "RXP_Getdata";
                 objDB.Function = "Inventory.GetPOSOneClick";
                 objDB.argument1 = RecordId;
 
-                ds = objDB.ProcessValue1();
-                return ds.Tables[0];
+                return objDB.ProcessValue1().Tables[0];
                 
             }
             catch (Exception exp)
@@ -276,14 +269,12 @@ namespace DrateFen.BLL
 
             try
             {
-                DataSet ds = new DataSet();
                 DB objDB = new DB();
                 objDB.Procedure = "RXP_Getdata";
                 objDB.Function = "Inventory.DrugSearch";
                 objDB.argument1 = strDrug;
 
-                ds = objDB.ProcessValue1();
-                return ds.Tables[0];
+                return objDB.ProcessValue1().Tables[0];
             }
             catch (Exception exp)
             {
@@ -299,7 +290,6 @@ namespace DrateFen.BLL
         {
             try
             {
-                DataSet ds = new DataSet();
                 DB objDB = new DB();
                 objDB.Procedure = "RXP_GetdataDrug";
                 objDB.Function = "Inventory.GetIDForOTCDrug";
@@ -308,8 +298,7 @@ namespace DrateFen.BLL
                 objDB.argument3 = strToDate;
                 objDB.argument4 = VenderId;
                 objDB.argument5 = "";
-                ds = objDB.ProcessValue1();
-                return ds;
+                return objDB.ProcessValue1();
             }
             catch (Exception exp)
             {
@@ -325,15 +314,13 @@ namespace DrateFen.BLL
         {
             try
             {
-                DataSet ds = new DataSet();
                 DB objDB = new DB();
                 objDB.Procedure = "RXP_GetdataDrug";
                 objDB.Function = "Inventory.GetIDForOTCDrugTotal";
                 objDB.argument1 = RecordId;
                 objDB.argument2 = strFromDate;
                 objDB.argument3 = strToDate;
-                ds = objDB.ProcessValue1();
-                return ds;
+                return objDB.ProcessValue1();
             }
             catch (Exception exp)
             {
@@ -352,14 +339,12 @@ namespace DrateFen.BLL
         {
             try
             {
-                DataSet ds = new DataSet();
                 DB objDB = new DB();
                 objDB.Procedure = "RXP_GetdataDrug";
                 objDB.Function = "Inventory.GetAllOTCDrug";
                 objDB.argument1 = RecordId;
 
-                ds = objDB.ProcessNarcotic();
-                return ds;
+                return objDB.ProcessNarcotic();
             }
             catch (Exception exp)
             {
@@ -375,7 +360,6 @@ namespace DrateFen.BLL
         {
             try
             {
-                DataSet ds = new DataSet();
                 DB objDB = new DB();
                 objDB.Procedure = "RXP_NarcoticInvMgmt";
                 objDB.Function = "Process.Narcotic";

@@ -516,14 +516,7 @@ namespace DrateFen.BLL
             {
                 _TransferPharmacy.Procedure = "RXP_TransferPharmacy";
                 _TransferPharmacy.Function = "Pharmacy.UpdatePharmacy";
-
-                // A non-empty message here would be returned to the caller in place of the save
-                // result. Empty means the save goes ahead.
-                string objvalidStmt = "";
-
-                if (objvalidStmt == "")
-                    return _TransferPharmacy.Process2(_TransferPharmacy);
-                return objvalidStmt;
+                return _TransferPharmacy.Process2(_TransferPharmacy);
 
             }
             catch (Exception e)
@@ -539,12 +532,7 @@ namespace DrateFen.BLL
             {
                 objPharmacy.Procedure = "RXP_Pharmacy";
                 objPharmacy.Function = "Pharmacy.Add";
-
-                string objvalidStmt = "";
-
-                if (objvalidStmt == "")
-                    return objPharmacy.Process(objPharmacy);
-                return objvalidStmt;
+                return objPharmacy.Process(objPharmacy);
             }
             catch (Exception e)
             {
@@ -573,13 +561,7 @@ namespace DrateFen.BLL
             {
                 objPharmacy.Procedure = "RXP_TransferRX";
                 objPharmacy.Function = "Pharmacy.UpdateTransferPharmacy";
-
-
-                string objvalidStmt = "";
-
-                if (objvalidStmt == "")
-                    return objPharmacy.Process1(objPharmacy);
-                return objvalidStmt;
+                return objPharmacy.Process1(objPharmacy);
             }
             catch (Exception e)
             {
@@ -597,13 +579,7 @@ namespace DrateFen.BLL
             {
                 objPharmacy.Procedure = "RXP_Pharmacy";
                 objPharmacy.Function = "Pharmacy.Update";
-
-
-                string objvalidStmt = "";
-
-                if (objvalidStmt == "")
-                    return objPharmacy.Process(objPharmacy);
-                return objvalidStmt;
+                return objPharmacy.Process(objPharmacy);
             }
             catch (Exception e)
             {

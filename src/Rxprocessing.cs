@@ -588,10 +588,9 @@ namespace DrateFen.BLL
                 command.Parameters.Add("@func", SqlDbType.VarChar).Value = _Rxprocessing.Function;
                 command.Parameters.Add("@ErrorCode", SqlDbType.BigInt).Value = 0;
                 command.Parameters["@ErrorCode"].Direction = ParameterDirection.Output;
-                DataTable objDatatable = new DataTable();
                 string _strGetValue = "";
 
-                objDatatable = DB.GetData(command);
+                DataTable objDatatable = DB.GetData(command);
                 // recid is the first column of the first row. An empty result makes Rows[0] throw.
                 // The finally block still runs, but the exception wins, so the mapped code never
                 // reaches the caller.
@@ -761,10 +760,9 @@ namespace DrateFen.BLL
                 command.Parameters.Add("@TransferredID", SqlDbType.VarChar).Value = _Rxprocessing.TransferId;
                 command.Parameters.Add("@TransferredStatus", SqlDbType.VarChar).Value = _Rxprocessing.TransferredStatus;
 
-                DataTable objDatatable = new DataTable();
                 string _strGetValue = "";
 
-                objDatatable = DB.GetData(command);
+                DataTable objDatatable = DB.GetData(command);
                 // recid is taken from the first column of the first row the procedure returns. If
                 // the result has no rows, Rows[0] throws. The finally block still runs, but the
                 // exception propagates and no status string is returned.
@@ -1294,10 +1292,9 @@ namespace DrateFen.BLL
                 command.Parameters.Add("@func", SqlDbType.VarChar).Value = _Rxprocessing.Function;
                 command.Parameters.Add("@ErrorCode", SqlDbType.BigInt).Value = 0;
                 command.Parameters["@ErrorCode"].Direction = ParameterDirection.Output;
-                DataTable objDatatable = new DataTable();
                 string _strGetValue = "";
 
-                objDatatable = DB.GetData(command);
+                DataTable objDatatable = DB.GetData(command);
 
                 string rph = string.Empty;
                 // A null table leaves rph empty. So does a null or empty first cell, because
@@ -2226,7 +2223,6 @@ namespace DrateFen.BLL
             {
 
                 DB objDB = new DB();
-                DataSet objDataset = new DataSet();
                 objDB.Procedure = "RXP_DeliveryPrescription";
                 objDB.Function = "Report.DeliveryPres";
                 // The arguments are passed in the order name, from date, to date, driver. The

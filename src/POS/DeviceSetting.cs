@@ -136,16 +136,13 @@ namespace DrateFen.BLL.POS
         {
             try
             {
-                DataSet ds = new DataSet();
                 objDevice.Procedure = "Rxp_POS_GetDeviceList";
                 objDevice.Function = "Device.GetDeviceList";
                 // The list query still sends @RecordID as BigInt, so it needs a value that
                 // converts. "0" is used when no single record is meant.
                 objDevice.RecordID = "0";
 
-                ds = objDevice.ProcessValue(objDevice);
-
-                return ds.Tables[0];
+                return objDevice.ProcessValue(objDevice).Tables[0];
             }
             catch (Exception exp)
             {
@@ -161,17 +158,14 @@ namespace DrateFen.BLL.POS
         {
             try
             {
-                DataSet ds = new DataSet();
                 objDevice.Procedure = "Rxp_POS_GetDeviceList";
                 objDevice.Function = "Device.GetDeviceRecord";
                 // A null id throws here, before any database call. The id must be numeric text
                 // because ProcessValue sends it as BigInt.
                 objDevice.RecordID = id.ToString();
 
-                ds = objDevice.ProcessValue(objDevice);
-
                 // If the procedure returns no result set, Tables[0] throws.
-                return ds.Tables[0];
+                return objDevice.ProcessValue(objDevice).Tables[0];
             }
             catch (Exception exp)
             {

@@ -400,13 +400,10 @@ namespace DrateFen.BLL.POS
         {
             try
             {
-                // This empty DataSet is replaced by the one ProcessValue returns.
-                DataSet ds = new DataSet();
                 objPCCharge.Procedure = "POS_GetUserList";
                 objPCCharge.Function = "PCCharge.GetList";
                 objPCCharge.PCID = 0;
-                ds = objPCCharge.ProcessValue(objPCCharge);
-                return ds.Tables[0];
+                return objPCCharge.ProcessValue(objPCCharge).Tables[0];
             }
             catch (Exception ex)
             {
@@ -419,12 +416,10 @@ namespace DrateFen.BLL.POS
         {
             try
             {
-                DataSet ds = new DataSet();
                 objPCCharge.Procedure = "POS_GetUserList";
                 objPCCharge.Function = "PCCharge.GetUserRecord";
                 objPCCharge.PCID = id;
-                ds = objPCCharge.ProcessValue(objPCCharge);
-                return ds.Tables[0];
+                return objPCCharge.ProcessValue(objPCCharge).Tables[0];
             }
             catch (Exception ex)
             {
