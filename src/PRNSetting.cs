@@ -20,8 +20,8 @@ namespace DrateFen.BLL
 		{
 			SqlCommand cmd = new SqlCommand();
             SqlTransaction transPriv = null;
-            ConnManager dbConn = new ConnManager();
-			cmd.Connection = dbConn.OpenDBConnection;
+            ConnManager cManager = new ConnManager();
+			cmd.Connection = cManager.OpenDBConnection;
 			transPriv = cmd.Connection.BeginTransaction();	
 			cmd.Transaction = transPriv;
 

@@ -1296,21 +1296,21 @@ namespace DrateFen.BLL
 
                 DataTable objDatatable = DB.GetData(command);
 
-                string rph = string.Empty;
-                // A null table leaves rph empty. So does a null or empty first cell, because
+                string rxNo = string.Empty;
+                // A null table leaves rxNo empty. So does a null or empty first cell, because
                 // DBNull prints as "". Both cases give recid 1. A non-null table with no rows
                 // still throws on Rows[0]. Example: a first cell of "457" gives recid 457, and a
                 // DBNull cell gives recid 1.
                 if (objDatatable != null)
-                    rph = objDatatable.Rows[0][0].ToString();
+                    rxNo = objDatatable.Rows[0][0].ToString();
                 else
-                    rph = "";
+                    rxNo = "";
                 try
                 {
                     // Convert.ToInt64 throws on text that is not a whole number, such as "12A".
                     // The exception propagates and the status string is lost.
-                    if (!string.IsNullOrEmpty(rph))
-                        recid = Convert.ToInt64(rph);
+                    if (!string.IsNullOrEmpty(rxNo))
+                        recid = Convert.ToInt64(rxNo);
                     else
                         recid = 1;
                 }

@@ -101,39 +101,39 @@ namespace DrateFen.BLL
         //For Inserting Records
         public bool UpdateUserRights(string UserId)
         {
-            var tobj = new SqlCommand();
+            var cmd = new SqlCommand();
             SqlTransaction Trans = null;
-            var objDb = new ConnManager();
-            tobj.Connection = objDb.OpenDBConnection;
+            var cManager = new ConnManager();
+            cmd.Connection = cManager.OpenDBConnection;
             // The delete and every insert share this transaction, so the old rights are removed
             // only if the new set is fully written.
-            Trans = tobj.Connection.BeginTransaction();
-            tobj.Transaction = Trans;
+            Trans = cmd.Connection.BeginTransaction();
+            cmd.Transaction = Trans;
 
-            tobj.CommandText = "delete from UserRights where UserId = @UserId";
+            cmd.CommandText = "delete from UserRights where UserId = @UserId";
             // A null user id is sent as DBNull; "UserId = NULL" matches no rows, so nothing is
             // deleted.
-            tobj.Parameters.Add("@UserId", SqlDbType.VarChar).Value = (object)UserId ?? DBNull.Value;
+            cmd.Parameters.Add("@UserId", SqlDbType.VarChar).Value = (object)UserId ?? DBNull.Value;
 
             try
             {
-                tobj.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
                 // Every item must be a UserRightsChild, or the cast throws and everything rolls
                 // back. An empty list still commits, leaving the user with no rights.
                 foreach (UserRightsChild obj in objUserRightChild)
                 {
                     // The command object is reused, so the previous row's parameters must be
                     // cleared first, or the names would be added twice.
-                    tobj.Parameters.Clear();
-                    tobj.CommandText = "[RXP_UpdateUserRights]";
+                    cmd.Parameters.Clear();
+                    cmd.CommandText = "[RXP_UpdateUserRights]";
                     // The delete ran as text; from here the command runs as a stored procedure.
-                    tobj.CommandType = CommandType.StoredProcedure;
-                    tobj.Parameters.Add("@RecordId", SqlDbType.VarChar).Value = obj.RecordId;
-                    tobj.Parameters.Add("@AppId", SqlDbType.VarChar).Value = obj.ApplicationId;
-                    tobj.Parameters.Add("@UserId", SqlDbType.VarChar).Value = obj.UserId;
-                    tobj.Parameters.Add("@FullAccess", SqlDbType.Int).Value = obj.FullAccess;
-                    tobj.Parameters.Add("@ReadOnly", SqlDbType.Int).Value = obj.ReadOnly;
-                    tobj.ExecuteNonQuery();
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.Add("@RecordId", SqlDbType.VarChar).Value = obj.RecordId;
+                    cmd.Parameters.Add("@AppId", SqlDbType.VarChar).Value = obj.ApplicationId;
+                    cmd.Parameters.Add("@UserId", SqlDbType.VarChar).Value = obj.UserId;
+                    cmd.Parameters.Add("@FullAccess", SqlDbType.Int).Value = obj.FullAccess;
+                    cmd.Parameters.Add("@ReadOnly", SqlDbType.Int).Value = obj.ReadOnly;
+                    cmd.ExecuteNonQuery();
                 }
 
                 // Reached only after every row has succeeded.
@@ -147,7 +147,7 @@ namespace DrateFen.BLL
             }
             finally
             {
-                tobj.Connection.Close();
+                cmd.Connection.Close();
             }
         }
 

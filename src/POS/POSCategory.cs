@@ -131,8 +131,8 @@ namespace DrateFen.BLL.POS
         public DataTable GetID()
         {
             SqlCommand cmd = new SqlCommand();
-            ConnManager cNN = new ConnManager();
-            cmd.Connection = cNN.OpenDBConnection;
+            ConnManager cManager = new ConnManager();
+            cmd.Connection = cManager.OpenDBConnection;
             try
             {
                 cmd.CommandText = "POS_GetDeptId";
@@ -141,10 +141,10 @@ namespace DrateFen.BLL.POS
 
                 // Fill copies the result into a new DataTable. A procedure that returns no rows
                 // gives a table with no rows, not null.
-                SqlDataAdapter dt = new SqlDataAdapter(cmd);
-                DataTable dt1 = new DataTable();
-                dt.Fill(dt1);
-                return dt1;
+                SqlDataAdapter sda = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                sda.Fill(dt);
+                return dt;
             }
             catch (Exception ex)
             {

@@ -224,8 +224,8 @@ namespace DrateFen.BLL.POS
             string ID = "";
             SqlCommand cmd = new SqlCommand();
             SqlTransaction objTran = null;
-            ConnManager cNN = new ConnManager();
-            cmd.Connection = cNN.OpenDBConnection;
+            ConnManager cManager = new ConnManager();
+            cmd.Connection = cManager.OpenDBConnection;
             try
             {
                 cmd.CommandText = "[POS_DepartmentInsert]";
@@ -277,8 +277,8 @@ namespace DrateFen.BLL.POS
         {
             SqlCommand cmd = new SqlCommand();
             SqlTransaction objTran = null;
-            ConnManager cNN = new ConnManager();
-            cmd.Connection = cNN.OpenDBConnection;
+            ConnManager cManager = new ConnManager();
+            cmd.Connection = cManager.OpenDBConnection;
             try
             {
                 cmd.CommandText = "POS_OneClickItemInsert";
@@ -365,8 +365,8 @@ namespace DrateFen.BLL.POS
         {
             SqlCommand cmd = new SqlCommand();
             SqlTransaction objTran = null;
-            ConnManager cNN = new ConnManager();
-            cmd.Connection = cNN.OpenDBConnection;
+            ConnManager cManager = new ConnManager();
+            cmd.Connection = cManager.OpenDBConnection;
             try
             {
                 cmd.CommandText = "[POS_DeptUpdate]";
@@ -432,17 +432,17 @@ namespace DrateFen.BLL.POS
         public DataTable GetDeptinfoID()
         {
             SqlCommand cmd = new SqlCommand();
-            ConnManager cNN = new ConnManager();
-            cmd.Connection = cNN.OpenDBConnection;
+            ConnManager cManager = new ConnManager();
+            cmd.Connection = cManager.OpenDBConnection;
             try
             {
                 cmd.CommandText = "POS_GetDeptInfo";
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.ExecuteNonQuery();
-                SqlDataAdapter dt = new SqlDataAdapter(cmd);
-                DataTable dt1 = new DataTable();
-                dt.Fill(dt1);
-                return dt1;
+                SqlDataAdapter sda = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                sda.Fill(dt);
+                return dt;
             }
             catch (Exception ex)
             {
@@ -461,18 +461,18 @@ namespace DrateFen.BLL.POS
         public DataTable GetDeptinfoID(string Deptid)
         {
             SqlCommand cmd = new SqlCommand();
-            ConnManager cNN = new ConnManager();
-            cmd.Connection = cNN.OpenDBConnection;
+            ConnManager cManager = new ConnManager();
+            cmd.Connection = cManager.OpenDBConnection;
             try
             {
                 cmd.CommandText = "POS_GetDeptInfo_byId";
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.AddWithValue("Department_ID", Deptid);
                 cmd.ExecuteNonQuery();
-                SqlDataAdapter dt = new SqlDataAdapter(cmd);
-                DataTable dt1 = new DataTable();
-                dt.Fill(dt1);
-                return dt1;
+                SqlDataAdapter sda = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                sda.Fill(dt);
+                return dt;
             }
             catch (Exception ex)
             {
