@@ -395,10 +395,7 @@ namespace DrateFen.BLL
             }
             catch (Exception Ex)
             {
-                if (Ex is SystemException)
-                    throw Ex;
-                else
-                    throw Ex;
+                throw Ex;
             }
         }
 
@@ -420,10 +417,7 @@ namespace DrateFen.BLL
             }
             catch (Exception Ex)
             {
-                if (Ex is SystemException)
-                    throw Ex;
-                else
-                    throw Ex;
+                throw Ex;
             }
         }
 
@@ -445,10 +439,7 @@ namespace DrateFen.BLL
             }
             catch (Exception Ex)
             {
-                if (Ex is SystemException)
-                    throw Ex;
-                else
-                    throw Ex;
+                throw Ex;
             }
         }
 
@@ -491,10 +482,7 @@ namespace DrateFen.BLL
             }
             catch (Exception Ex)
             {
-                if (Ex is SystemException)
-                    throw Ex;
-                else
-                    throw Ex;
+                throw Ex;
             }
         }
 
@@ -540,10 +528,7 @@ namespace DrateFen.BLL
             }
             catch (Exception Ex)
             {
-                if (Ex is SystemException)
-                    throw Ex;
-                else
-                    throw Ex;
+                throw Ex;
             }
         }
         /// <summary>
@@ -562,10 +547,7 @@ namespace DrateFen.BLL
             }
             catch (Exception Ex)
             {
-                if (Ex is SystemException)
-                    throw Ex;
-                else
-                    throw Ex;
+                throw Ex;
             }
         }
 
@@ -585,10 +567,7 @@ namespace DrateFen.BLL
             }
             catch (Exception Ex)
             {
-                if (Ex is SystemException)
-                    throw Ex;
-                else
-                    throw Ex;
+                throw Ex;
             }
         }
 
@@ -692,10 +671,7 @@ namespace DrateFen.BLL
             }
             catch (Exception Ex)
             {
-                if (Ex is SystemException)
-                    throw Ex;
-                else
-                    throw Ex;
+                throw Ex;
             }
         }
         /// <summary>

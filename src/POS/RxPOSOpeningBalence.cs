@@ -104,7 +104,7 @@ namespace DrateFen.BLL.POS
                
 
                 // All four inserts share DB.Insert_OpeningBalance for execution.
-                return DB.Insert_OpeningBalance(cmd); ;
+                return DB.Insert_OpeningBalance(cmd);
             }
             catch
             {
@@ -139,7 +139,7 @@ namespace DrateFen.BLL.POS
                 cmd.Parameters.Add("@Currentdate", SqlDbType.DateTime).Value = ClsGeneral.CurrentDateTime;
 
 
-                return DB.Insert_OpeningBalance(cmd); ;
+                return DB.Insert_OpeningBalance(cmd);
             }
             catch
             {
@@ -171,7 +171,7 @@ namespace DrateFen.BLL.POS
                 cmd.Parameters.Add("@Currentdate", SqlDbType.DateTime).Value = ClsGeneral.CurrentDateTime;
 
 
-                return DB.Insert_OpeningBalance(cmd); ;
+                return DB.Insert_OpeningBalance(cmd);
             }
             catch
             {
@@ -203,7 +203,7 @@ namespace DrateFen.BLL.POS
                 cmd.Parameters.Add("@Currentdate", SqlDbType.DateTime).Value = ClsGeneral.CurrentDateTime;
 
 
-                return DB.Insert_OpeningBalance(cmd); ;
+                return DB.Insert_OpeningBalance(cmd);
             }
             catch
             {
