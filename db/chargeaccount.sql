@@ -1,4 +1,4 @@
--- Charge accounts (jobs R1 to R8): one ledger of a patient's charges, payments and opening balance.
+-- Charge accounts: one ledger of a patient's charges, payments and opening balance.
 -- A charge (AmtDebited) raises the balance, a payment (AmtCredited) lowers it. A payment lists the
 -- Rx ids it settles in RxID_Adjusted ('0' when none); a charge for an Rx carries its RxID.
 
@@ -49,7 +49,7 @@ CREATE TABLE Rx_ChargeAccAdjustment (
     paymentMode varchar(50)
 );
 
--- R1: a charge on the account of patient @RecordID.
+-- A charge on the account of patient @RecordID.
 CREATE FUNCTION RXP_ChargeAccTransaction(p jsonb, OUT errorcode bigint) LANGUAGE plpgsql AS $$
 BEGIN
     IF lower(p->>'func') = 'chargeacctransaction.add' THEN
@@ -59,7 +59,7 @@ BEGIN
     END IF;
 END $$;
 
--- R2: a payment; answers the saved payment.
+-- A payment; answers the saved payment.
 CREATE FUNCTION RXP_AccountUpdate(p jsonb, OUT rs refcursor) LANGUAGE plpgsql AS $$
 DECLARE
     id bigint := insert_row('Rx_ChargeAccount', p || jsonb_build_object('transactiontype', 'Payment',
@@ -68,14 +68,14 @@ BEGIN
     OPEN rs FOR SELECT * FROM Rx_ChargeAccount WHERE RecordID = id;
 END $$;
 
--- R3: edit payment @RecordID.
+-- Edit payment @RecordID.
 CREATE FUNCTION RXP_AccountEdit(p jsonb) RETURNS void LANGUAGE plpgsql AS $$
 BEGIN
     PERFORM update_row('Rx_ChargeAccount', p - 'patientid' - 'currentdate' || jsonb_build_object('paymode', p->'paymentmode',
         'transactiondate', p->'currentdate', 'modifieddate', p->'currentdate'));
 END $$;
 
--- R3: re-adjust payment @ChargeAccID to @Amount, keeping what it was.
+-- Re-adjust payment @ChargeAccID to @Amount, keeping what it was.
 CREATE FUNCTION RXP_AccountSetting(p jsonb) RETURNS void LANGUAGE plpgsql AS $$
 BEGIN
     INSERT INTO Rx_ChargeAccAdjustment (ChargeAccID, PatientID, BeforeAdustment, OldRxIDsAdjusted, BillingID, TransactionType,
@@ -88,7 +88,7 @@ BEGIN
      WHERE RecordID = (p->>'chargeaccid')::bigint AND PatientID = (p->>'patientid')::bigint;
 END $$;
 
--- R4: the opening balance of patient @RecordID, which comes before every other entry.
+-- The opening balance of patient @RecordID, which comes before every other entry.
 CREATE FUNCTION RXP_CharAccOpeningBalence(p jsonb) RETURNS void LANGUAGE plpgsql AS $$
 BEGIN
     DELETE FROM Rx_ChargeAccount WHERE PatientID = (p->>'recordid')::bigint AND TransactionType = 'Opening';
@@ -112,7 +112,7 @@ CREATE FUNCTION charge_balance(patient bigint, before date) RETURNS numeric LANG
     SELECT coalesce(sum(AmtDebited - AmtCredited), 0) FROM Rx_ChargeAccount WHERE PatientID = patient AND TransactionDate < before
 $$;
 
--- R5, R7, R8. The arguments are positional (@argument1 ...); an empty or '0' patient id means all.
+-- Statements, the aged balance and the ledger checks. The arguments are positional (@argument1 ...); an empty or '0' patient id means all.
 CREATE FUNCTION RXP_AccountReceivable(p jsonb, OUT rs refcursor) LANGUAGE plpgsql AS $$
 DECLARE
     a1 text := nullif(nullif(p->>'argument1', ''), '0');
@@ -153,7 +153,7 @@ BEGIN
     END CASE;
 END $$;
 
--- R6: the Rx charges of a group's patients up to @ToDate that no payment has settled yet.
+-- The Rx charges of a group's patients up to @ToDate that no payment has settled yet.
 CREATE FUNCTION RXP_AccountReceivableGroupPayment(p jsonb, OUT rs refcursor) LANGUAGE plpgsql AS $$
 BEGIN
     OPEN rs FOR SELECT l.* FROM Rx_ChargeAccLedger l JOIN Rx_Patient pt ON pt.RecordID = l.PatientID

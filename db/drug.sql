@@ -1,4 +1,4 @@
--- Drugs (jobs D1 to D20). The drug row's columns are named like RXP_Drug's parameters. Kinds:
+-- Drugs. The drug row's columns are named like RXP_Drug's parameters. Kinds:
 -- OTC when Drug_Type is 'OTC', narcotic when Control_Class names a schedule, compound when
 -- Compound_Drug is 'Y', regular otherwise. Status '1' is active, '0' inactive.
 

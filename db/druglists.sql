@@ -1,4 +1,4 @@
--- Drug lists, searches and reports (jobs D11 to D19, and the OTC reports of S17), the education
+-- Drug lists, searches and reports (the OTC purchase reports among them), the education
 -- messages and vendor items of a drug, and the warning and sig codes.
 
 -- A drug's kind: compound, otc, narcotic or regular.

@@ -1,4 +1,4 @@
--- Inventory (jobs S13 to S18): adjustments and returns to vendor move a drug's quantity on hand
+-- Inventory: adjustments and returns to vendor move a drug's quantity on hand
 -- (ItemID is the drug's RecordID); the OTC and narcotic reports read them.
 
 CREATE TABLE POS_InventoryUpdate (

@@ -1,5 +1,5 @@
 -- Pharmacy (store) records, the transfer-pharmacy directory, the transfer-in pharmacy of an Rx,
--- and vendors (jobs A9 to A15). @ErrorCode: 12345 done, 12381 the record exists already.
+-- and vendors. @ErrorCode: 12345 done, 12381 the record exists already.
 
 CREATE TABLE Rx_Pharmacy (
     RecordID bigserial PRIMARY KEY,

@@ -1,4 +1,4 @@
--- POS (jobs S1 to S12 and A7): card devices, PCCharge settings, departments and categories,
+-- POS: card devices, PCCharge settings, departments and categories,
 -- one-click items, drawer balances, receipts and the end-of-day reports.
 
 CREATE TABLE Rx_DeviceSetting (
@@ -237,7 +237,7 @@ CREATE FUNCTION RXP_InsertLottoBalance(p jsonb, OUT refid bigint) LANGUAGE sql A
     SELECT drawer_entry('Lotto', p->>'pickupbalance', p);
 $$;
 
--- A7: today's opening balance entries; none when it wasn't recorded yet.
+-- Today's opening balance entries; none when it wasn't recorded yet.
 CREATE FUNCTION RXP_CheckOpeningBalence(p jsonb, OUT rs refcursor) LANGUAGE plpgsql AS $$
 BEGIN
     OPEN rs FOR SELECT * FROM POS_DrawerBalance WHERE BalanceType = 'Opening' AND CreatedDate::date = current_date;

@@ -1,5 +1,5 @@
 -- Prescriptions: the Rx table with its e-signature and dispense status, and the patients' HIPAA
--- signatures (jobs P7 to P9).
+-- signatures.
 
 -- One Rx (or refill) row; columns named like RXP_Process's parameters.
 CREATE TABLE tbl_Prescription (

@@ -1,4 +1,4 @@
--- Printer settings, print-log entries and print layouts (jobs P1 to P6).
+-- Printer settings, print-log entries and print layouts.
 
 CREATE TABLE Rx_Printing (
     RecordID bigint PRIMARY KEY,          -- the workstation's hard-drive id

@@ -1,4 +1,4 @@
--- Prescriptions (jobs X1 to X11). A refill is a row of its own: a copy of the Rx with RefillRxId
+-- Prescriptions. A refill is a row of its own: a copy of the Rx with RefillRxId
 -- pointing at the original and its own fill and due dates. RXP_Process answers a row whose first
 -- column is the record id, with @ErrorCode 12345 on success and 12381 when the Rx no. is taken.
 -- TransferredStatus 'Out' marks a fill sent to the pharmacy in TransferredID ('In': received from

@@ -1,4 +1,4 @@
--- Users, sign-in and module rights (jobs A1 to A6, A8). Passwords are stored as the library's
+-- Users, sign-in and module rights. Passwords are stored as the library's
 -- Encrypt.encryptPassword gives them. RXP_User's @ErrorCode: 1 done, 2 user name taken,
 -- 12345 wrong user name or password, 12381 inactive (blocked) user, 12354 no password set,
 -- 12417 old password wrong.

@@ -386,8 +386,7 @@ namespace DrateFen.BLL
                 }
                 else
                 {
-                    // Any code not matched above, such as 1 or 2, goes back to the caller
-                    // unchanged as text.
+                    // Any code not matched above goes back to the caller unchanged as text.
                     _Result = _scmd.Parameters["@ErrorCode"].Value.ToString();
                 }
 
